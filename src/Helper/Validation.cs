@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+
+namespace Melvavel.Helper
+{
+    public static class Validation
+    {
+        /// <summary>
+        /// Determines whether txt is valid email.
+        /// </summary>
+        /// <returns>
+        /// <c>true</c> if this instance is valid email the specified single; otherwise, <c>false</c>.
+        /// </returns>
+        /// <param name='single'>
+        /// If set to <c>true</c> single.
+        /// </param>
+        public static bool IsEmailVaild(string emailList, bool single)
+        {
+            bool v = true;
+            string[] list = emailList.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+
+            // Several entries fail when single is set, but each entry is still checked.
+            if (single && list.Count() > 1)
+            {
+                v = false;
+            }
+
+            foreach (string email in list)
+            {
+                if (email.Contains("@") && email.Split(new char[] { '@' }).Length == 2)
+                {
+                    int index = email.IndexOf('@');
+
+                    string account = email.Substring(0, index);
+                    string domain = email.Substring(index);
+
+                    if (account.Length > 0 && domain.Length > 3)
+                    {
+                        if (domain.Contains(".") && domain[domain.Length - 1] != '.' && domain[0] != '.')
+                        {
+                            continue;
+                        }
+                    }
+                }
+                v = false;
+            }
+            return v;
+        }
+    }
+}

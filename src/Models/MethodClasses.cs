@@ -1,0 +1,26 @@
+using Melvavel.Enums;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace Melvavel.Models
+{
+    /// <summary>
+    /// Implicit values from 0; reordering changes any stored number.
+    /// </summary>
+    public enum MethodMode
+    {
+        Concentration,
+        Quantation,
+        Kinetics,
+        Photometric,
+        Spectrum,
+        MultiWavelength
+    }
+
+    public enum CalibrationStatus
+    {
+        Red,
+        Yellow,
+        Green
+    }
+}

@@ -1,0 +1,28 @@
+using Melvavel.ViewModels;
+using Xamarin.Forms;
+
+namespace Melvavel.Views
+{
+    public partial class AboutView : ContentPage
+    {
+        AboutViewModel ViewModel => BindingContext as AboutViewModel;
+        public AboutView()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+
+            menu.GestureRecognizers.Add(new TapGestureRecognizer()
+            {
+                Command = new Command(() =>
+                {
+                    MasterDetial.Menu.IsPresented = true;
+                }),
+                NumberOfTapsRequired = 1
+            });
+
+
+            Content.BackgroundColor = Device.RuntimePlatform == "iOS" ? Color.FromHex("#f7f8f9") : Color.White;
+
+        }
+    }
+}
