@@ -3,12 +3,13 @@ using Prism.DryIoc;
 using Prism.Ioc;
 using Melvavel.ViewModels;
 using Melvavel.Views;
+using Melvavel.Interfaces;
+using Melvavel.Services;
+using Acr.UserDialogs;
+using Plugin.Messaging;
 using Xamarin.Forms.Xaml;
 using Syncfusion.Licensing;
 using Xamarin.Essentials;
-using FFImageLoading;
-using FFImageLoading.Config;
-using FFImageLoading.Cache;
 using Xamarin.Forms;
 using FFImageLoading.Forms;
 using System.Linq;
@@ -54,20 +55,30 @@ namespace Melvavel
 		protected override void RegisterTypes(Prism.Ioc.IContainerRegistry containerRegistry)
 		{
 			// Lets navigation paths wrap pages in a NavigationPage.
-			containerRegistry.RegisterForNavigation<NavigationPage>();
+			containerRegistry.RegisterForNavigation<NavigationPage>("Navigation");
 			containerRegistry.RegisterForNavigation<LoginPage, LoginPageViewModel>();
-			containerRegistry.RegisterForNavigation<ResourcePage, ResourcePageViewModel>();
+			containerRegistry.RegisterForNavigation<MasterDetailView, MasterDetailViewModel>("Index");
+			containerRegistry.RegisterForNavigation<HomeView, HomeViewModel>();
+			containerRegistry.RegisterForNavigation<GroupHomeView, GroupHomeViewModel>();
+			containerRegistry.RegisterForNavigation<DeviceDetailView, DeviceDetailViewModel>();
+			containerRegistry.RegisterForNavigation<GroupDeviceDetailView, GroupDeviceDetailViewModel>();
+			containerRegistry.RegisterForNavigation<MethodsView, MethodsViewModel>();
+			containerRegistry.RegisterForNavigation<Views.MethodsTypes.MethodDetailsView, MethodDetailsViewModel>();
+			containerRegistry.RegisterForNavigation<ResultsView, ResultsViewModel>();
+			containerRegistry.RegisterForNavigation<Views.ResultsTypes.ResultDetailsView, ResultDetailsViewModel>();
+			containerRegistry.RegisterForNavigation<ReportView, ReportViewModel>("Reports");
+			containerRegistry.RegisterForNavigation<UsersView, UsersViewModel>();
+			containerRegistry.RegisterForNavigation<AddEditUserView, AddEditUserViewModel>("AddEditUsersView");
+			containerRegistry.RegisterForNavigation<AboutView, AboutViewModel>();
 
-			containerRegistry.RegisterForNavigation<PatientsPage, PatientsPageViewModel>();
-			containerRegistry.RegisterForNavigation<NewPatientPage, NewPatientPageViewModel>();
-			containerRegistry.RegisterForNavigation<ImportMobilePatientPage, ImportMobilePatientPageViewModel>();
-			containerRegistry.RegisterForNavigation<LogPage, LogPageViewModel>();
-
-      containerRegistry.RegisterForNavigation<ViewTestsPage, ViewTestsPageViewModel>();
-      
-      containerRegistry.RegisterForNavigation<BluetoothTestsPage, BluetoothTestsPageViewModel>();
-      containerRegistry.RegisterForNavigation<PatientHistoryPage, PatientHistoryPageViewModel>();
-      containerRegistry.RegisterForNavigation<AnalysisPage, AnalysisPageViewModel>();
+			// The authentication service holds the token and the signed-in user for the others.
+			containerRegistry.RegisterSingleton<IAuthenticationService, AuthenticationService>();
+			containerRegistry.Register<IUserService, UserService>();
+			containerRegistry.Register<IMethodService, MethodService>();
+			containerRegistry.Register<IResultService, ResultService>();
+			containerRegistry.Register<IMelvavelService, MelvavelService>();
+			containerRegistry.RegisterInstance<IUserDialogs>(UserDialogs.Instance);
+			containerRegistry.RegisterInstance<IMessaging>(CrossMessaging.Current);
     }
   }
 }

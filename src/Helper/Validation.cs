@@ -14,7 +14,7 @@ namespace Melvavel.Helper
         /// <param name='single'>
         /// If set to <c>true</c> single.
         /// </param>
-        public static bool IsEmailVaild(string emailList, bool single)
+        public static bool IsEmailVaild(this string emailList, bool single)
         {
             bool v = true;
             string[] list = emailList.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Text.Json.Serialization;
 using System;
 
 namespace Melvavel.Models
@@ -16,6 +17,7 @@ namespace Melvavel.Models
         /// The access token.
         /// </value>
         [JsonProperty(PropertyName = "access_token")]
+        [JsonPropertyName("access_token")]
         public string AccessToken { get; set; }
 
         /// <summary>
@@ -25,6 +27,7 @@ namespace Melvavel.Models
         /// The type of the token.
         /// </value>
         [JsonProperty(PropertyName = "token_type")]
+        [JsonPropertyName("token_type")]
         public string TokenType { get; set; }
 
         /// <summary>
@@ -34,6 +37,7 @@ namespace Melvavel.Models
         /// The expires in.
         /// </value>
         [JsonProperty(PropertyName = "expires_in")]
+        [JsonPropertyName("expires_in")]
         public int ExpiresIn { get; set; }
 
         /// <summary>

@@ -8,7 +8,6 @@ using Melvavel.Views;
 using System.Collections.Generic;
 using System.Linq;
 using Melvavel.Interfaces;
-using Prism.AppModel;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 

@@ -84,7 +84,7 @@ namespace Melvavel.ViewModels
             NavigationParameters param = new NavigationParameters();
             // The details page reads the method under the key "CurrentMethod"; the two must match.
             param.Add("CurrentMethod", method);
-            await _navigationService.NavigateAsync(nameof(Views.MethodDetailsView), param);
+            await _navigationService.NavigateAsync(nameof(Views.MethodsTypes.MethodDetailsView), param);
         }
         #endregion
 

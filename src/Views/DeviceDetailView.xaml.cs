@@ -2,7 +2,6 @@ using Melvavel.Models;
 using Melvavel.Renderers;
 using Melvavel.ViewModels;
 using System;
-using Syncfusion.XForms.Chart;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

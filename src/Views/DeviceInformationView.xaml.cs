@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.SfAutoComplete.XForms;
 using Melvavel.Converters;
 using FFImageLoading.Svg.Forms;
-using FFImageLoading.Transformations;
 using Lottie.Forms;
 using FFImageLoading.Forms;
 

@@ -1,6 +1,9 @@
 using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using iOS = Xamarin.Forms.PlatformConfiguration.iOS;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using Picker = Xamarin.Forms.Picker;
 using Xamarin.Forms.Xaml;
 
 using Melvavel.Models;

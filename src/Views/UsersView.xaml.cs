@@ -3,7 +3,6 @@ using Melvavel.Models;
 using Melvavel.ViewModels;
 using Xamarin.Forms;
 using SegmentedControl.FormsPlugin.Abstractions;
-using Melvavel.Services.AppSettings;
 using Prism.Navigation;
 using Acr.UserDialogs;
 

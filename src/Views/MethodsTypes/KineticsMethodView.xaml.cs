@@ -1,9 +1,11 @@
 using System;
 using Melvavel.ViewModels;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Melvavel.Views.MethodsTypes
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class KineticsMethodView : ContentView
     {
         /// <summary>

@@ -1,9 +1,11 @@
 using Melvavel.ViewModels;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using System;
 
 namespace Melvavel.Views.MethodsTypes
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MultiWaveMethodView : ContentView
     {
         private MethodDetailsViewModel ViewModel => BindingContext as MethodDetailsViewModel;

@@ -11,6 +11,7 @@ using Acr.UserDialogs;
 
 namespace Melvavel.Views.MethodsTypes
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QuantationMethodView : ContentView
     {
         /// <summary>

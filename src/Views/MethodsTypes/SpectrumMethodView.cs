@@ -1,4 +1,5 @@
   using System;
+using System.Collections.Generic;
 
 using SuaveControls.Views;
 using Xamarin.Forms;
@@ -10,11 +11,6 @@ namespace Melvavel.Views.MethodsTypes
 	public partial class SpectrumMethodView : ContentView
 	{
 		private FloatingActionButton FAB;
-
-		public SpectrumMethodView ()
-		{
-			InitializeComponent ();
-		}
 
 		private void InitializeComponent ()
 		{
@@ -53,7 +49,7 @@ namespace Melvavel.Views.MethodsTypes
 			var scroll = new ScrollView { Content = content };
 			RelativeLayout.SetWidthConstraint (scroll, Constraint.RelativeToParent (parent => parent.Width));
 			RelativeLayout.SetHeightConstraint (scroll, Constraint.RelativeToParent (parent => parent.Height));
-			layout.Children.Add (scroll);
+			((ICollection<View>)layout.Children).Add (scroll);
 
 			// The implicit OnPlatform conversion resolves the platform value once here, so the
 			// constraint lambdas capture plain doubles instead of re-evaluating per layout pass.
@@ -73,7 +69,7 @@ namespace Melvavel.Views.MethodsTypes
 			FAB.Clicked += Handle_Clicked;
 			FAB.SetValue (FloatingActionButton.ButtonColorProperty, Color.Red);
 			// The button is added after the scroll view so it is drawn on top of the content.
-			layout.Children.Add (FAB);
+			((ICollection<View>)layout.Children).Add (FAB);
 
 			Content = layout;
 		}

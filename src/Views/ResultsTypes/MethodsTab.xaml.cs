@@ -1,7 +1,9 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Melvavel.Views.ResultsTypes
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MethodsTab : ContentView
     {
         public MethodsTab()
