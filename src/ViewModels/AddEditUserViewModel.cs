@@ -444,9 +444,9 @@ namespace Melvavel.ViewModels
             get => SelectedUser?.CountryCode;
             set
             {
-                SetProperty(ref _dialCode, value);
                 // Keeps SelectedUser in step so SetFields and validation see the chosen code.
-                SelectedUser.CountryCode = _dialCode;
+                SelectedUser.CountryCode = value;
+                SetProperty(ref _dialCode, value);
             }
         }
 
@@ -487,8 +487,8 @@ namespace Melvavel.ViewModels
             set
             {
                 // Stores the text as typed. Formatting happens only when it is read.
+                SelectedUser.PhoneNumber = value;
                 SetProperty(ref phoneNumber, value);
-                SelectedUser.PhoneNumber = phoneNumber;
             }
         }
 
