@@ -216,7 +216,7 @@ namespace Melvavel.ViewModels
                     // Any missing piece of accessory setup marks the accessory as unavailable.
                     // Accessory is then swapped for a placeholder with empty property objects and
                     // one default turret, so bindings still have objects to read.
-                    if (Accessory.CellChangerProperties == null || Accessory.Turrets == null || Accessory.Turrets.Count == 0 || string.IsNullOrEmpty(Accessory.AccessoryType)) {
+                    if (Accessory == null || Accessory.CellChangerProperties == null || Accessory.Turrets == null || Accessory.Turrets.Count == 0 || string.IsNullOrEmpty(Accessory.AccessoryType)) {
                         IsAccessoryAvailable = false;
                         Accessory = new AccessoryVm() {
                             CellChangerProperties = new CellChangerProperties(),
@@ -266,7 +266,7 @@ namespace Melvavel.ViewModels
                         Unit = Unit.Replace(System.Text.Encoding.UTF8.GetString(new byte[] { 176, 67 }), "");
                     }
 
-                    if (CurrentMethod.MethodMode == "concentration_method"||CurrentResult.MethodModeName == "quantitation_method")
+                    if (CurrentMethod.MethodMode == "concentration_method"||CurrentMethod.MethodMode == "quantitation_method")
                     {
                         // Only the first standard curve, and the first reading of that curve, feed
                         // these fields.
