@@ -172,16 +172,11 @@ namespace Melvavel.ViewModels
                 // The device page is always added last. UpdateScreenTitle treats every index from
                 // 2 on as this page.
                 CaroueselItemsSource.Add(new DeviceInformationView());
-                // The Y values are scaled in place on the shared Result object. Navigating to the
-                // same instance again multiplies them by 100 once more, for example 0.5 becomes
-                // 50, then 5000.
+                // The Y values are scaled by 100 on copies, so the shared Result keeps its own
+                // values and navigating to it again shows the same curve (0.5 becomes 50).
                 if (CurrentResult.Curve != null)
                 {
-                    foreach (var p in CurrentResult.Curve.Points)
-                    {
-                        p.YValue *= 100;
-                    }
-                    SpectrumGraphDataPoints = new ObservableCollection<DataPoint>(CurrentResult.Curve.Points);
+                    SpectrumGraphDataPoints = new ObservableCollection<DataPoint>(CurrentResult.Curve.Points.Select(p => new DataPoint { XValue = p.XValue, YValue = p.YValue * 100 }));
                 }
                 //Accessory Methods Determination
                 Accessory = CurrentResult.Method.Accessory;
