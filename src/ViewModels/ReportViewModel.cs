@@ -138,7 +138,7 @@ namespace Melvavel.ViewModels
 
                 // Only after success does the page close; on any exception the user stays here
                 // with the entered values.
-                await _dialogService.AlertAsync(StringResources.ReportSuccessTitle, StringResources.ReportSuccessMessage, "OK");
+                await _dialogService.AlertAsync(StringResources.ReportSuccessMessage, StringResources.ReportSuccessTitle, "OK");
                 await _navigationService.GoBackAsync();
             }
             catch (ApiException e)
