@@ -88,6 +88,9 @@ namespace Prism.DryIoc
                 return false;
 
             var left = navigation.CurrentPage;
+            // As Prism does on going back, the page coming back into view hears OnNavigatingTo first.
+            var stack = navigation.Navigation.NavigationStack;
+            Call<INavigatingAware>(new[] { stack[stack.Count - 2] }, a => a.OnNavigatingTo(parameters));
             await navigation.PopAsync();
             Call<INavigatedAware>(new[] { left }, a => a.OnNavigatedFrom(parameters));
             Call<INavigatedAware>(new[] { navigation.CurrentPage }, a => a.OnNavigatedTo(parameters));
