@@ -68,7 +68,8 @@ namespace Host
                 case "type":
                 {
                     var (target, text) = TargetAndText(rest);
-                    var element = Find(target);
+                    // An entry answering to the target comes before a label showing the same text.
+                    var element = screen.Find(target, e => e is InputView) ?? Find(target);
                     if (element is InputView input)
                         input.Text = text;
                     else if (!Extras.Type(element, text))

@@ -205,13 +205,14 @@ namespace Host
         /// <summary>
         /// The visible element a command names: its x:Name, AutomationId or the text it shows.
         /// </summary>
-        public Element Find(string target)
+        public Element Find(string target, Func<Element, bool> wanted = null)
         {
-            var elements = VisibleElements().ToList();
+            var elements = VisibleElements().Where(wanted ?? (e => true)).ToList();
             return elements.FirstOrDefault(e => NameOf(e) == target)
                 ?? elements.FirstOrDefault(e => (e as VisualElement)?.AutomationId == target)
                 ?? elements.FirstOrDefault(e => TextOf(e) == target)
                 ?? elements.FirstOrDefault(e => e is Entry entry && entry.Placeholder == target)
+                ?? elements.FirstOrDefault(e => e is Entry entry && !entry.IsPassword && entry.Text == target)
                 ?? elements.FirstOrDefault(e => e is Image image && image.Source is FileImageSource file && file.File == target);
         }
 
