@@ -303,6 +303,9 @@ namespace Host
                     if (Tappable(image))
                         Line(sb, depth, "[tap " + name + " (" + (image.Source as FileImageSource)?.File + ")]");
                     return;
+                case BoxView box when name != null && !box.Color.IsDefault:
+                    Line(sb, depth, "[bar " + name + " " + box.Color.ToHex() + "]");
+                    return;
                 case ListView list:
                     Line(sb, depth, "list " + named + (list.IsRefreshing ? "(refreshing)" : ""));
                     int row = 0;
