@@ -89,9 +89,9 @@ namespace Melvavel.Tests
             Assert.Contains("row 5: Chlorophyll sample B | 04/09/2024 16:00:00", host.Do("tap ic_menu", "tap Results"));
             var screen = host.Do("select ResultsList 0");
             Assert.Contains("A280 sample 1\nPhotometrics\nada.wexler@northwind-labs.example\n03/04/2024 09:40:00", screen);
-            Assert.Contains("Result Data\n280\nWave Length\n0.734\nReading Value", screen);
-            Assert.Contains("Method\nAccessory\nCell Changer", host.Do("swipe Carousel 1"));
-            Assert.Contains("Device Information\nDevice Information\nDevice Model\nMelvavel VX200 UV-Vis", host.Do("swipe Carousel 2"));
+            Assert.Contains("Result Data\n[bar ResultsDataBar #FF0066CC]\n[bar MethodsTabBar #FF808080]\n[bar DeviceInformationBar #FF808080]\n280\nWave Length\n0.734\nReading Value", screen);
+            Assert.Contains("Method\n[bar ResultsDataBar #FF808080]\n[bar MethodsTabBar #FF0066CC]\n[bar DeviceInformationBar #FF808080]\nAccessory\nCell Changer", host.Do("swipe Carousel 1"));
+            Assert.Contains("Device Information\n[bar ResultsDataBar #FF808080]\n[bar MethodsTabBar #FF808080]\n[bar DeviceInformationBar #FF0066CC]\nDevice Information\nDevice Model\nMelvavel VX200 UV-Vis", host.Do("swipe Carousel 2"));
             Assert.Contains("3.67\nFactor\nmg/L\nUnit\n0.402", Open("ResultsList", 1));
             Assert.Contains("562\nWave Length\n574.2\nFactor\nug/mL", Open("ResultsList", 2));
             Assert.Contains("chart chart: Wavelength (nm) (0, 81.2) (10, 78.9)", Open("ResultsList", 3));
@@ -99,7 +99,7 @@ namespace Melvavel.Tests
             Assert.Contains("400nm\nStart Wavelength\n700nm\nEnd Wavelength", screen);
             Assert.Contains("(450, 70.5) (500, 20.8)", screen);
             Assert.Contains("645\nStart Wavelength\n750\nEnd Wavelength", Open("ResultsList", 5));
-            Assert.Contains("Method\nEquation\nLinear combination", host.Do("swipe Carousel 1"));
+            Assert.Contains("[bar DeviceInformationBar #FF808080]\nEquation\nLinear combination", host.Do("swipe Carousel 1"));
         }
 
         [Fact]
