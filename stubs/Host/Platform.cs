@@ -82,7 +82,7 @@ namespace Host
                     continue;
                 }
                 var quiet = DateTime.UtcNow - quietSince;
-                if (quiet > TimeSpan.FromMilliseconds(150) && (Operations <= 0 || waitingOnPerson()))
+                if (quiet > TimeSpan.FromMilliseconds(250) && (Operations <= 0 || waitingOnPerson()))
                     return;
             }
         }
