@@ -27,6 +27,7 @@ namespace Host
             var screen = new Screen();
             var platform = new HostPlatformServices(ui) { UriOpened = uri => screen.Event("opened " + uri) };
             Device.PlatformServices = platform;
+            Plugin.Messaging.CrossMessaging.Dialer = number => screen.Event("called " + number);
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlags(new List<string>());
             DependencyService.Register<ISystemResourcesProvider, HostSystemResources>();

@@ -203,7 +203,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The visible element a command names: its x:Name, AutomationId or the text it shows.
+        /// The visible element a command names: its x:Name, AutomationId or the text it shows; a
+        /// button with neither name nor text answers to its type name, as the screen shows it.
         /// </summary>
         public Element Find(string target, Func<Element, bool> wanted = null)
         {
@@ -211,6 +212,7 @@ namespace Host
             return elements.FirstOrDefault(e => NameOf(e) == target)
                 ?? elements.FirstOrDefault(e => (e as VisualElement)?.AutomationId == target)
                 ?? elements.FirstOrDefault(e => TextOf(e) == target)
+                ?? elements.FirstOrDefault(e => e is Button button && Label(e) == null && string.IsNullOrEmpty(button.Text) && e.GetType().Name == target)
                 ?? elements.FirstOrDefault(e => e is Entry entry && entry.Placeholder == target)
                 ?? elements.FirstOrDefault(e => e is Entry entry && !entry.IsPassword && entry.Text == target)
                 ?? elements.FirstOrDefault(e => e is Image image && image.Source is FileImageSource file && file.File == target);

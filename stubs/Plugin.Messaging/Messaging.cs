@@ -1,5 +1,5 @@
-// Stand-in for Xam.Plugins.Messaging (Plugin.Messaging): CrossMessaging.Current.PhoneDialer. A
-// desktop cannot dial, so CanMakePhoneCall is false.
+// Stand-in for Xam.Plugins.Messaging (Plugin.Messaging): CrossMessaging.Current.PhoneDialer. It
+// dials through the host's Dialer; with none set, a desktop cannot dial and CanMakePhoneCall is false.
 using System;
 
 namespace Plugin.Messaging
@@ -20,6 +20,9 @@ namespace Plugin.Messaging
         static readonly Lazy<IMessaging> current = new Lazy<IMessaging>(() => new DesktopMessaging());
 
         public static IMessaging Current => current.Value;
+
+        /// <summary>The host's phone: places a call to the number given.</summary>
+        public static Action<string> Dialer { get; set; }
     }
 
     internal class DesktopMessaging : IMessaging
@@ -29,11 +32,13 @@ namespace Plugin.Messaging
 
     internal class DesktopPhoneCallTask : IPhoneCallTask
     {
-        public bool CanMakePhoneCall => false;
+        public bool CanMakePhoneCall => CrossMessaging.Dialer != null;
 
         public void MakePhoneCall(string number, string name = null)
         {
-            throw new NotSupportedException("This desktop cannot place a phone call; check CanMakePhoneCall first.");
+            if (CrossMessaging.Dialer == null)
+                throw new NotSupportedException("This desktop cannot place a phone call; check CanMakePhoneCall first.");
+            CrossMessaging.Dialer(number);
         }
     }
 }

@@ -56,6 +56,7 @@ namespace Melvavel.Tests
                     Assert.Contains("[dialog] Account suspended:", host.Screen);
                     var screen = host.Do("answer " + choice);
                     Assert.Equal(choice == "Go to website", screen.Contains("* opened https://www.labcloud.example/"));
+                    Assert.Equal(choice == "Call us", screen.Contains("* called +15550100\n"));
                     Assert.Contains("== LoginPage ==", screen);
                     Assert.DoesNotContain("[dialog]", screen);
                 }
