@@ -3,7 +3,6 @@
 // MELVAVEL_DATA (the current folder when unset). Every call reads the file afresh and every change
 // is written through at once, so a new process sees what an earlier one stored.
 using System;
-using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Plugin.Settings.Abstractions;
@@ -32,18 +31,8 @@ namespace Plugin.Settings
 
     internal class FileSettings : ISettings
     {
+        const string FileName = "settings.json";
         static readonly object gate = new object();
-
-        static string FilePath
-        {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("MELVAVEL_DATA");
-                if (string.IsNullOrEmpty(folder))
-                    folder = Directory.GetCurrentDirectory();
-                return Path.Combine(folder, "settings.json");
-            }
-        }
 
         public string GetValueOrDefault(string key, string defaultValue, string fileName = null)
         {
@@ -79,9 +68,9 @@ namespace Plugin.Settings
         {
             lock (gate)
             {
-                JsonObject all = Load();
+                JsonObject all = DataFile.Load(FileName);
                 if (all.Remove(key))
-                    Save(all);
+                    DataFile.Save(FileName, all);
             }
         }
 
@@ -89,7 +78,7 @@ namespace Plugin.Settings
         {
             lock (gate)
             {
-                return Load()[key]?.DeepClone();
+                return DataFile.Load(FileName)[key]?.DeepClone();
             }
         }
 
@@ -98,30 +87,13 @@ namespace Plugin.Settings
         {
             lock (gate)
             {
-                JsonObject all = Load();
+                JsonObject all = DataFile.Load(FileName);
                 if (JsonNode.DeepEquals(all[key], value) && all.ContainsKey(key))
                     return false;
                 all[key] = value;
-                Save(all);
+                DataFile.Save(FileName, all);
                 return true;
             }
-        }
-
-        static JsonObject Load()
-        {
-            string path = FilePath;
-            if (!File.Exists(path))
-                return new JsonObject();
-            return JsonNode.Parse(File.ReadAllText(path)) as JsonObject ?? new JsonObject();
-        }
-
-        static void Save(JsonObject all)
-        {
-            string path = FilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            string temp = path + "." + Environment.ProcessId + ".tmp";
-            File.WriteAllText(temp, all.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
-            File.Move(temp, path, true);
         }
     }
 }

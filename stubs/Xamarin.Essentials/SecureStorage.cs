@@ -2,8 +2,6 @@
 // keychain's place is taken by securestorage.json in the folder named by the environment variable
 // MELVAVEL_DATA (the current folder when unset), read afresh and written through on every call.
 using System;
-using System.IO;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
@@ -11,25 +9,15 @@ namespace Xamarin.Essentials
 {
     public static class SecureStorage
     {
+        const string FileName = "securestorage.json";
         static readonly object gate = new object();
-
-        static string FilePath
-        {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("MELVAVEL_DATA");
-                if (string.IsNullOrEmpty(folder))
-                    folder = Directory.GetCurrentDirectory();
-                return Path.Combine(folder, "securestorage.json");
-            }
-        }
 
         /// <summary>The stored value, or null when the key is not stored.</summary>
         public static Task<string> GetAsync(string key)
         {
             lock (gate)
             {
-                return Task.FromResult((string)Load()[key]);
+                return Task.FromResult((string)DataFile.Load(FileName)[key]);
             }
         }
 
@@ -39,9 +27,9 @@ namespace Xamarin.Essentials
                 throw new ArgumentNullException(nameof(value));
             lock (gate)
             {
-                JsonObject all = Load();
+                JsonObject all = DataFile.Load(FileName);
                 all[key] = value;
-                Save(all);
+                DataFile.Save(FileName, all);
             }
             return Task.CompletedTask;
         }
@@ -51,29 +39,12 @@ namespace Xamarin.Essentials
         {
             lock (gate)
             {
-                JsonObject all = Load();
+                JsonObject all = DataFile.Load(FileName);
                 if (!all.Remove(key))
                     return false;
-                Save(all);
+                DataFile.Save(FileName, all);
                 return true;
             }
-        }
-
-        static JsonObject Load()
-        {
-            string path = FilePath;
-            if (!File.Exists(path))
-                return new JsonObject();
-            return JsonNode.Parse(File.ReadAllText(path)) as JsonObject ?? new JsonObject();
-        }
-
-        static void Save(JsonObject all)
-        {
-            string path = FilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            string temp = path + "." + Environment.ProcessId + ".tmp";
-            File.WriteAllText(temp, all.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
-            File.Move(temp, path, true);
         }
     }
 }
