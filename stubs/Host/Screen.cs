@@ -187,6 +187,12 @@ namespace Host
             return NameOf(e) ?? (string.IsNullOrEmpty((e as VisualElement)?.AutomationId) ? null : ((VisualElement)e).AutomationId);
         }
 
+        /// <summary>What the screen shows for a button: its text, else its name, else its type name.</summary>
+        static string Shown(Button button)
+        {
+            return string.IsNullOrEmpty(button.Text) ? Label(button) ?? button.GetType().Name : button.Text;
+        }
+
         public static string TextOf(Element e)
         {
             switch (e)
@@ -204,7 +210,7 @@ namespace Host
 
         /// <summary>
         /// The visible element a command names: its x:Name, AutomationId or the text it shows; a
-        /// button with neither name nor text answers to its type name, as the screen shows it.
+        /// button also answers to what the screen shows for it.
         /// </summary>
         public Element Find(string target, Func<Element, bool> wanted = null)
         {
@@ -212,7 +218,7 @@ namespace Host
             return elements.FirstOrDefault(e => NameOf(e) == target)
                 ?? elements.FirstOrDefault(e => (e as VisualElement)?.AutomationId == target)
                 ?? elements.FirstOrDefault(e => TextOf(e) == target)
-                ?? elements.FirstOrDefault(e => e is Button button && Label(e) == null && string.IsNullOrEmpty(button.Text) && e.GetType().Name == target)
+                ?? elements.FirstOrDefault(e => e is Button button && Shown(button) == target)
                 ?? elements.FirstOrDefault(e => e is Entry entry && entry.Placeholder == target)
                 ?? elements.FirstOrDefault(e => e is Entry entry && !entry.IsPassword && entry.Text == target)
                 ?? elements.FirstOrDefault(e => e is Image image && image.Source is FileImageSource file && file.File == target);
@@ -290,7 +296,7 @@ namespace Host
                         Line(sb, depth, Tappable(label) ? "[tap " + text + "]" : text);
                     return;
                 case Button button:
-                    Line(sb, depth, "[button " + (string.IsNullOrEmpty(button.Text) ? name ?? button.GetType().Name : button.Text) + "]" + (button.IsEnabled ? "" : " (disabled)"));
+                    Line(sb, depth, "[button " + Shown(button) + "]" + (button.IsEnabled ? "" : " (disabled)"));
                     return;
                 case Entry entry:
                     var value = entry.IsPassword ? new string('*', (entry.Text ?? "").Length) : entry.Text;
