@@ -19,8 +19,9 @@ namespace Melvavel.Helper
             bool v = true;
             string[] list = emailList.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
 
-            // Several entries fail when single is set, but each entry is still checked.
-            if (single && list.Count() > 1)
+            // No entry at all fails, and several entries fail when single is set, but each entry
+            // is still checked.
+            if (list.Count() == 0 || single && list.Count() > 1)
             {
                 v = false;
             }
@@ -36,7 +37,8 @@ namespace Melvavel.Helper
 
                     if (account.Length > 0 && domain.Length > 3)
                     {
-                        if (domain.Contains(".") && domain[domain.Length - 1] != '.' && domain[0] != '.')
+                        // domain keeps the '@', so its first character is domain[1].
+                        if (domain.Contains(".") && domain[domain.Length - 1] != '.' && domain[1] != '.')
                         {
                             continue;
                         }

@@ -14,7 +14,7 @@ namespace Melvavel.Interfaces
         // Authentication
 
         [Post("/token")]
-        [Headers("Content-Type: application/json")]
+        [Headers("Content-Type: application/x-www-form-urlencoded")]
         Task<Token> GetToken([Body(BodySerializationMethod.UrlEncoded)] Dictionary<string, object> data);
 
         //Users

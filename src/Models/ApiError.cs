@@ -13,5 +13,20 @@ namespace Melvavel.Models
 
         [JsonProperty(PropertyName = "error_description")]
         public string ErrorDescription { get; set; }
+
+        /// <summary>
+        /// The error in a reply's body, or null when the body is no error JSON (an HTML page, say).
+        /// </summary>
+        public static ApiError Parse(string content)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<ApiError>(content);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
     }
 }

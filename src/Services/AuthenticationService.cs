@@ -94,11 +94,11 @@ namespace Melvavel.Services
             catch (ApiException apiEx)
             {
                 // Only an invalid-login error is shown to the user. Other API errors, or errors
-                // without a body, return false silently.
+                // without a body or with one that is no error JSON, return false silently.
                 if (apiEx.HasContent)
                 {
-                    var error = JsonConvert.DeserializeObject<ApiError>(apiEx.Content);
-                    if (error.Error == ErrorCodes.InvalidLogin)
+                    var error = ApiError.Parse(apiEx.Content);
+                    if (error?.Error == ErrorCodes.InvalidLogin)
                     {
                         await _dialogService.AlertAsync(error.ErrorDescription, StringResources.LoginErrorTitle);
                     }
@@ -180,9 +180,9 @@ namespace Melvavel.Services
         async Task<bool> DoLogin(string UserName)
         {
             // The setting stores the first name plus the last initial, e.g. "Anna Smith" becomes
-            // "Anna S.". LastName must be non-empty.
+            // "Anna S.". An empty LastName leaves the first name alone.
             LoggedUser = await GetLoggedUser(UserName);
-            SettingsPlugin.Instance.AddOrUpdateValue("LoggedUser", LoggedUser.FirstName + " " + LoggedUser.LastName[0] + ".");
+            SettingsPlugin.Instance.AddOrUpdateValue("LoggedUser", LoggedUser.FirstName + (String.IsNullOrEmpty(LoggedUser.LastName) ? "" : " " + LoggedUser.LastName[0] + "."));
 
             // A suspended account is refused after the dialog. OK offers a phone call when the
             // device can dial, and Cancel opens the website.

@@ -128,9 +128,9 @@ namespace Melvavel.ViewModels
 
                 if (exception.HasContent)
                 {
-                    var apiError = JsonConvert.DeserializeObject<ApiError>(exception.Content);
+                    var apiError = ApiError.Parse(exception.Content);
 
-                    if (!string.IsNullOrWhiteSpace(apiError.ErrorDescription))
+                    if (!string.IsNullOrWhiteSpace(apiError?.ErrorDescription))
                     {
                         errorMessage = apiError.ErrorDescription;
                     }
@@ -250,15 +250,15 @@ namespace Melvavel.ViewModels
 
                 if (ex.HasContent)
                 {
-                    var apiError = JsonConvert.DeserializeObject<ApiError>(ex.Content);
+                    var apiError = ApiError.Parse(ex.Content);
 
-                    if (!string.IsNullOrWhiteSpace(apiError.ErrorDescription))
+                    if (!string.IsNullOrWhiteSpace(apiError?.ErrorDescription))
                     {
-                        var errorDesc = apiError.Error;
+                        errorMessage = apiError.ErrorDescription;
                     }
                 }
 
-                await _dialogService.AlertAsync("Invalid bad request", StringResources.ApiErrorTitle);
+                await _dialogService.AlertAsync(errorMessage, StringResources.ApiErrorTitle);
             }
             catch (Exception e)
             {
@@ -266,6 +266,13 @@ namespace Melvavel.ViewModels
             }
             finally
             {
+                // After a failed save the form stays open, so the placeholder SetFields took out
+                // goes back in and the next save still leaves the password unchanged.
+                if (SelectedUser.Password == null)
+                {
+                    SelectedUser.Password = StringResources.CensoredPassword;
+                    SelectedUser.ConfirmPassword = StringResources.CensoredPassword;
+                }
                 IsBusy = false;
             }
         }
@@ -280,7 +287,7 @@ namespace Melvavel.ViewModels
             SelectedUser.IsSmsEnabled = SmsSelected;
 
             // The placeholder means the password was left unchanged. Nulling it keeps the
-            // placeholder text from being sent as a password.
+            // placeholder text from being sent as a password; DoAddOrEditUser puts it back.
             if (SelectedUser.Password == StringResources.CensoredPassword)
             {
                 SelectedUser.Password = null;
@@ -405,9 +412,9 @@ namespace Melvavel.ViewModels
 
                 if (exception.HasContent)
                 {
-                    var apiError = JsonConvert.DeserializeObject<ApiError>(exception.Content);
+                    var apiError = ApiError.Parse(exception.Content);
 
-                    if (!string.IsNullOrWhiteSpace(apiError.ErrorDescription))
+                    if (!string.IsNullOrWhiteSpace(apiError?.ErrorDescription))
                     {
                         errorMessage = apiError.ErrorDescription;
                     }

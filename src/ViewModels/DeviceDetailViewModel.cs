@@ -292,13 +292,12 @@ namespace Melvavel.ViewModels
 
         /// <summary>
         /// Moves the selected device to the group named by obj, unless that group holds devices but
-        /// none of the selected device's model. The lower-cased tempID is used only for the check,
-        /// and the id is stored as obj.ToString() with its original casing.
+        /// none of the selected device's model. Group ids are compared ignoring case, and the id is
+        /// stored as obj.ToString() with its original casing.
         /// </summary>
         private async void DoUpdateGroupID(object obj)
         {
-            // Except and Contains compare strings case-sensitively, so only group ids that are
-            // already lower case can match tempID.
+            // Except and Contains below ignore case, so tempID matches a group id in any casing.
             var tempID = obj.ToString().ToLower();
 
 
@@ -309,18 +308,17 @@ namespace Melvavel.ViewModels
             List<string> tempListOfIds = PersistedDevices.GroupBy(x => x.GroupId).
                 Where(o => !String.IsNullOrEmpty(o.Key)).Select(o => o.Key).ToList();
              
-            // This is the set of groups that have devices but none of the selected device's model.
-            // Except is deferred, so the list is read when Contains runs, after the Remove below.
-            var diffList = tempListOfIds.Except(GroupIds);
+            // This is the set of groups that have devices but none of the selected device's model,
+            // taken before the Remove below, so every such group is refused.
+            var diffList = tempListOfIds.Except(GroupIds, StringComparer.OrdinalIgnoreCase).ToList();
 
            
 
 
-            // First throws if no persisted device has a group id. Because diffList is evaluated
-            // lazily, the group removed here is never refused.
-            tempListOfIds.Remove(tempListOfIds.First());
+            // With no group id at all there is nothing to remove.
+            tempListOfIds.Remove(tempListOfIds.FirstOrDefault());
 
-            if ( diffList.Contains(tempID))
+            if ( diffList.Contains(tempID, StringComparer.OrdinalIgnoreCase))
             {
                 _usrDialog.Alert( new AlertConfig()
                 {
@@ -338,9 +336,8 @@ namespace Melvavel.ViewModels
             temp.GroupId = obj.ToString();
             await _melvavelSvc.UpdateMelvavelDevice(temp);
 
-            // This recomputes GroupIds on a thread-pool thread, so the property change is raised
-            // off the UI thread.
-            await Task.Run(() => GetMelvavelGroupIds());
+            // This recomputes GroupIds on the UI thread, where its property change must be raised.
+            await GetMelvavelGroupIds();
 
         }
 
@@ -356,7 +353,7 @@ namespace Melvavel.ViewModels
             temp.Name = obj.ToString();
             await _melvavelSvc.UpdateMelvavelDevice(temp);
 
-            await Task.Run(() => GetMelvavelGroupIds());
+            await GetMelvavelGroupIds();
 
         }
 

@@ -72,7 +72,9 @@ namespace Melvavel.ViewModels
             Devices = null;
             PersistedDevices = await _melvavelSvc.GetMelvavelDevices();
             Devices = new List<MelvavelDevice>(PersistedDevices);
-            
+            ThereAreDevices = Devices.Any();
+            ThereIsNoDevices = !ThereAreDevices;
+
             GroupIds = new List<string>();
             // "All" sits at index 0 so picker index n (n > 0) lines up with GroupIds[n] in
             // DoFilterDeviceList.

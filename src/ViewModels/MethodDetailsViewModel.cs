@@ -206,9 +206,9 @@ namespace Melvavel.ViewModels
                         }
                     }
 
-                    // Any exception thrown from here to the end of the block is caught below, and
-                    // the remaining assignments are skipped, so later properties keep their
-                    // earlier values.
+                    // Any exception thrown from here to the end of the block is caught below and
+                    // shown, and the remaining assignments are skipped, so later properties keep
+                    // their earlier values.
                     CurrentResult = new Result();
                     CurrentResult.Method = CurrentMethod;
                     Accessory = CurrentResult.Method.Accessory;
@@ -239,9 +239,8 @@ namespace Melvavel.ViewModels
                     StartWaveLength = CurrentMethod.Wavelengths != null &&  CurrentMethod.Wavelengths.Count > 0 ? CurrentResult.Method.Wavelengths[0].ToString() : "--";
                     EndWaveLength = CurrentMethod.Wavelengths != null && CurrentMethod.Wavelengths.Count > 1 ? CurrentResult.Method.Wavelengths[1].ToString() : "--";
 
-                    // FirstOrDefault yields the element default, 0 for an int, when the list is
-                    // empty.
-                    WaveLength = CurrentMethod.Wavelengths.FirstOrDefault();
+                    // A missing or empty list yields 0.
+                    WaveLength = CurrentMethod.Wavelengths?.FirstOrDefault() ?? 0;
                     // Each lookup takes the first parameter whose key matches exactly; string ==
                     // is ordinal and case-sensitive, so "factor" would not match "Factor".
                     Factor = CurrentMethod.Parameters.FirstOrDefault(
@@ -277,37 +276,40 @@ namespace Melvavel.ViewModels
                             CurveFit = CurrentResult.Method.StandardCurves[0].CurveFit;
                             AutomaticReplicates = CurrentResult.Method.StandardCurves[0].AutomaticReplicates;
                             ReplicateCount = CurrentResult.Method.StandardCurves[0].ReplicateCount;
-                            ReadingValue = CurrentResult.Method.StandardCurves[0].Readings[0].Value;
-                            ReadingMeasurementMode = CurrentResult.Method.StandardCurves[0].Readings[0].MeasurementMode;
+                            if (CurrentResult.Method.StandardCurves[0].Readings?.Count > 0)
+                            {
+                                ReadingValue = CurrentResult.Method.StandardCurves[0].Readings[0].Value;
+                                ReadingMeasurementMode = CurrentResult.Method.StandardCurves[0].Readings[0].MeasurementMode;
+                            }
                         }
                     }
                     if (CurrentMethod.MethodMode == "multiwavelength_method")
                     {
                         EquationType = CurrentMethod.Equation.EquationType;
                         WaveLengths = "";
-                        // Builds "w1, w2, ..., " and then drops the last comma: [260, 280, 320]
-                        // becomes "260, 280, 320 ", keeping a trailing space. An empty list stays
-                        // "".
+                        // Builds "w1, w2, ..., " and then drops the last ", ": [260, 280, 320]
+                        // becomes "260, 280, 320". An empty list stays "".
                         foreach (int wl in CurrentMethod.Wavelengths)
                         {
                             WaveLengths = WaveLengths + wl + ", ";
                         }
 
                         WaveLengths = ReplaceLastOccurrence(WaveLengths, 
-                                                            ",", 
+                                                            ", ", 
                                                             "");
                         EquationFactors = "";
-                        // Same joining as the wavelengths: factors [1.5, 2] become "1.5, 2 ".
+                        // Same joining as the wavelengths: factors [1.5, 2] become "1.5, 2".
                         foreach (double factor in CurrentMethod.Equation.Factors)
                         {
                             EquationFactors = EquationFactors + factor+ ", ";
                         }
-                        EquationFactors = ReplaceLastOccurrence(EquationFactors, ",", "");
+                        EquationFactors = ReplaceLastOccurrence(EquationFactors, ", ", "");
                     }
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
+                    _dialogService.Alert(StringResources.GeneralErrorMessage, StringResources.GeneralErrorTitle);
                 }
 
             }

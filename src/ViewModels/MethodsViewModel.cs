@@ -41,31 +41,42 @@ namespace Melvavel.ViewModels
         #region methods
         /// <summary>
         /// Clears the list before loading so bound views drop the stale items while the fetch runs.
-        /// ThereIsMethod and NoMethods are always set as opposites.
+        /// ThereIsMethod and NoMethods are always set as opposites. A failed fetch is shown here,
+        /// since no caller can catch it.
         /// </summary>
         private async void DoRefresh()
         {
             IsBusy = true;
-            Methods = null;
-            Methods = await _methodSvc.GetAllMethods();
-            // Raised again explicitly after the assignment so the list is refreshed even when the
-            // setter sees no change.
-            RaisePropertyChanged("Methods");
-            if (Methods.Any())
+            try
             {
-                ThereIsMethod = true;
-                NoMethods = false;
+                Methods = null;
+                Methods = await _methodSvc.GetAllMethods();
+                // Raised again explicitly after the assignment so the list is refreshed even when the
+                // setter sees no change.
+                RaisePropertyChanged("Methods");
+                if (Methods.Any())
+                {
+                    ThereIsMethod = true;
+                    NoMethods = false;
+                }
+                else
+                {
+                    ThereIsMethod = false;
+                    NoMethods = true;
+                }
             }
-            else
+            catch (Exception e)
             {
-                ThereIsMethod = false;
-                NoMethods = true;
+                await _usrDialog.AlertAsync(e.Message, StringResources.ApiErrorTitle);
             }
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
         /// <summary>
         /// DoRefresh is async void and is not awaited, so an exception after its first await is not
-        /// caught by this handler.
+        /// caught by this handler; DoRefresh shows those itself.
         /// </summary>
         public async override void OnNavigatingTo(NavigationParameters parameters)
         {

@@ -123,8 +123,8 @@ namespace Melvavel.ViewModels
         }
 
         /// <summary>
-        /// Any exception while reading the result is swallowed, so a step that throws leaves every
-        /// later property at its previous or default value without notice.
+        /// Any exception while reading the result is shown as an error, and a step that throws leaves
+        /// every later property at its previous or default value.
         /// </summary>
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
@@ -183,7 +183,7 @@ namespace Melvavel.ViewModels
                 // A missing cell changer, no turrets or no accessory type counts as no accessory.
                 // An empty AccessoryVm with one default turret replaces it, so bindings still find
                 // objects to read.
-                if (Accessory.CellChangerProperties == null || Accessory.Turrets == null || Accessory.Turrets.Count == 0
+                if (Accessory == null || Accessory.CellChangerProperties == null || Accessory.Turrets == null || Accessory.Turrets.Count == 0
                     || string.IsNullOrEmpty(Accessory.AccessoryType))
                 {
                     IsAccessoryAvailable = false;
@@ -221,15 +221,19 @@ namespace Melvavel.ViewModels
                 this.EndWaveLength = CurrentResult.Method.Wavelengths != null && CurrentResult.Method.Wavelengths.Count > 1 ? CurrentResult.Method.Wavelengths[1].ToString() : "--";
 
                 //Parameters available in standards
-                if (CurrentResult.MethodModeName == "concentration_result" || CurrentResult.MethodModeName == "quantitation_result")
+                if ((CurrentResult.MethodModeName == "concentration_result" || CurrentResult.MethodModeName == "quantitation_result")
+                    && CurrentResult.Method.StandardCurves.Count > 0)
                 {
                     this.ConcentrationValue = CurrentResult.Method.StandardCurves[0].ConcentrationValue;
                     this.ConcentrationUnit = CurrentResult.Method.StandardCurves[0].ConcentrationUnits;
                     this.CurveFit = CurrentResult.Method.StandardCurves[0].CurveFit;
                     this.AutomaticReplicates = CurrentResult.Method.StandardCurves[0].AutomaticReplicates;
                     this.ReplicateCount = CurrentResult.Method.StandardCurves[0].ReplicateCount;
-                    this.ReadingValue = CurrentResult.Method.StandardCurves[0].Readings[0].Value;
-                    this.ReadingMeasurementMode = CurrentResult.Method.StandardCurves[0].Readings[0].MeasurementMode;
+                    if (CurrentResult.Method.StandardCurves[0].Readings?.Count > 0)
+                    {
+                        this.ReadingValue = CurrentResult.Method.StandardCurves[0].Readings[0].Value;
+                        this.ReadingMeasurementMode = CurrentResult.Method.StandardCurves[0].Readings[0].MeasurementMode;
+                    }
                 }
 
                 //Multiwave Specifics
@@ -239,22 +243,22 @@ namespace Melvavel.ViewModels
                     this.WaveLengths = "";
                     foreach (var element in CurrentResult.Method.Wavelengths)
                     {
-                        // Every entry gets a trailing ", ", and only the last comma is removed
-                        // afterwards. So 254, 365 first becomes "254, 365, " and then "254, 365 "
-                        // with a trailing space.
+                        // Every entry gets a trailing ", ", and only the last one is removed
+                        // afterwards. So 254, 365 first becomes "254, 365, " and then "254, 365".
                         this.WaveLengths += element + ", ";
                     }
-                    this.WaveLengths = ReplaceLastOccurrence(this.WaveLengths, ",", "");
+                    this.WaveLengths = ReplaceLastOccurrence(this.WaveLengths, ", ", "");
                     this.EquationFactors = "";
                     foreach (var element in CurrentResult.Method.Equation.Factors)
                     {
                         this.EquationFactors += element + ", ";
                     }
-                    this.EquationFactors = ReplaceLastOccurrence(this.EquationFactors, ",", "");
+                    this.EquationFactors = ReplaceLastOccurrence(this.EquationFactors, ", ", "");
                 }
             }
             catch (Exception)
             {
+                _dialogService.Alert(StringResources.GeneralErrorMessage, StringResources.GeneralErrorTitle);
             }
 
         }

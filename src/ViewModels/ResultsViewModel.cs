@@ -38,36 +38,46 @@ namespace Melvavel.ViewModels
         #endregion
         #region Click Command Methods
         /// <summary>
-        /// async void means exceptions from GetAllResults are not caught by the caller's try block.
-        /// Setting the list to null first makes the binding drop the old items before the new list
-        /// arrives. A null returned from the service makes Any() throw, and IsBusy then stays true.
+        /// async void means exceptions from GetAllResults are not caught by the caller's try block,
+        /// so they are shown here. Setting the list to null first makes the binding drop the old
+        /// items before the new list arrives.
         /// </summary>
         private async void DoRefresh()
         {
             IsBusy = true;
-            ResultsList = null;
-            ResultsList = await _resultSvc.GetAllResults();
-            // The setter above skips notification when the same instance comes back, so this raise
-            // forces the view to rebind.
-            RaisePropertyChanged("ResultsList");
+            try
+            {
+                ResultsList = null;
+                ResultsList = await _resultSvc.GetAllResults();
+                // The setter above skips notification when the same instance comes back, so this raise
+                // forces the view to rebind.
+                RaisePropertyChanged("ResultsList");
 
-            // ThereIsResults and NoResults are always opposite, and both are updated together.
-            if (ResultsList.Any())
-            {
-                ThereIsResults = true;
-                NoResults = false;
+                // ThereIsResults and NoResults are always opposite, and both are updated together.
+                if (ResultsList.Any())
+                {
+                    ThereIsResults = true;
+                    NoResults = false;
+                }
+                else
+                {
+                    ThereIsResults = false;
+                    NoResults = true;
+                }
             }
-            else
+            catch (Exception e)
             {
-                ThereIsResults = false;
-                NoResults = true;
+                await _usrDialog.AlertAsync(e.Message, StringResources.ApiErrorTitle);
             }
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>
         /// DoRefresh is async void and is not awaited, so this catch sees only exceptions thrown
-        /// before its first await.
+        /// before its first await; DoRefresh shows the later ones itself.
         /// </summary>
         public override async void OnNavigatingTo(NavigationParameters parameters)
         {

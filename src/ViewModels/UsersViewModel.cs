@@ -98,10 +98,10 @@ namespace Melvavel.ViewModels
                 var msg = StringResources.ApiErrorMessage;
                 if (ex.HasContent)
                 {
-                    var contentObj = JsonConvert.DeserializeObject<ApiError>(ex.Content);
+                    var contentObj = ApiError.Parse(ex.Content);
                     // The server's description replaces the generic message only when it is not
                     // blank.
-                    if (!string.IsNullOrWhiteSpace(contentObj.ErrorDescription))
+                    if (!string.IsNullOrWhiteSpace(contentObj?.ErrorDescription))
                         msg = contentObj.ErrorDescription;
                 }
 

@@ -129,8 +129,8 @@ namespace Melvavel.Views
                 Command = new Command(() =>
                 {
                     LogoutTabSelected();
-                    // Logout also goes through the index store, which means the saved value can be
-                    // 6. The next launch then highlights Logout without logging out again.
+                    // Logout also goes through the index store, but DoLogout then removes the
+                    // saved value, so the next sign-in highlights Devices again.
                     ViewModel.LogoutCommand.Execute();
                 }),
                 NumberOfTapsRequired = 1

@@ -92,10 +92,8 @@ namespace Host
                     var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
                     if (n < 0 || n >= items.Count)
                         throw new ArgumentException(target + " has no row " + n);
-                    var item = items[n].BindingContext;
-                    if (list.SelectedItem == item)
-                        list.SelectedItem = null;
-                    list.SelectedItem = item;
+                    // As on a phone, tapping the row already selected raises no selection event.
+                    list.SelectedItem = items[n].BindingContext;
                     break;
                 }
                 case "pick":

@@ -14,7 +14,6 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -55,8 +54,10 @@ namespace LabCloud
 
         static void Map(WebApplication app, LabStore store)
         {
-            // The app labels the form body application/json, so the body is read as text whatever its label.
-            app.MapPost("/token", async (HttpRequest request) => Send(store.IssueToken(ParseForm(await ReadText(request)))));
+            // The password grant is a urlencoded form; a body under another label is refused.
+            app.MapPost("/token", async (HttpRequest request) => request.HasFormContentType
+                ? Send(store.IssueToken((await request.ReadFormAsync()).ToDictionary(p => p.Key, p => p.Value.ToString())))
+                : Send(LabStore.Error(400, "invalid_request", "The token request must be a urlencoded form.")));
 
             app.MapPost("/api/Users/RequestPasswordReset", async (HttpRequest request) =>
                 await ReadObject(request) is JsonObject body ? Send(store.RequestPasswordReset(body)) : BadBody());
@@ -118,24 +119,6 @@ namespace LabCloud
         {
             try { return JsonNode.Parse(await ReadText(request)) as JsonObject; }
             catch (JsonException) { return null; }
-        }
-
-        /// <summary>A urlencoded form (grant_type=password&amp;username=…), or a JSON object of strings.</summary>
-        static IDictionary<string, string> ParseForm(string text)
-        {
-            var form = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            if (text.TrimStart().StartsWith("{"))
-            {
-                try
-                {
-                    foreach (var pair in JsonNode.Parse(text).AsObject())
-                        form[pair.Key] = pair.Value is JsonValue v && v.TryGetValue(out string s) ? s : pair.Value?.ToJsonString();
-                }
-                catch (Exception e) when (e is JsonException || e is InvalidOperationException) { }
-                return form;
-            }
-            foreach (var pair in QueryHelpers.ParseQuery(text)) form[pair.Key] = pair.Value.ToString();
-            return form;
         }
     }
 }

@@ -100,6 +100,24 @@ namespace Melvavel.Tests
         }
 
         [Fact]
+        public void GroupIdRefusesTheFirstListedGroupAndMatchesAnyCase()
+        {
+            using (var server = new LabServer())
+            using (var host = new HostSession(server))
+            {
+                server.Store.UpdateDevice(1, new JsonObject { ["Id"] = "dev-1003", ["GroupId"] = "Lab-Q" });
+                host.SignIn();
+                foreach (var group in new[] { "lab-a", "Lab-Q" })
+                {
+                    host.Do("select DevicesList 2", "swipe Carousel 2", "type AutoComplete " + group);
+                    Assert.Contains("[dialog] ALERT: This group does not support this Device Model", host.Do("enter AutoComplete"));
+                    host.Do("answer ok", "back");
+                }
+                Assert.Equal("lab-b", Device(server, "dev-2001", "GroupId"));
+            }
+        }
+
+        [Fact]
         public void GroupPageShowsItsMethodsResultsAndDevices()
         {
             using (var server = new LabServer())
@@ -112,6 +130,9 @@ namespace Melvavel.Tests
                 Assert.Contains("LAB-A\nGROUP\nVX200\nMethods", screen);
                 Assert.Contains("row 3: LDH Kinetics 340", screen);
                 Assert.Contains("row 3: LDH run 1", host.Do("swipe Carousel 1"));
+                // The same result opens again after coming back.
+                Assert.Contains("A280 sample 1\nPhotometrics", host.Do("select ResultsList 0", "back", "select ResultsList 0"));
+                host.Do("back");
                 screen = host.Do("swipe Carousel 2");
                 Assert.Contains("Devices\n[bar MethodsBar #FF808080]\n[bar ResultsBar #FF808080]\n[bar StatusBar #FF000000]", screen);
                 Assert.Contains("row 1: Bench UV 2", screen);

@@ -48,7 +48,7 @@ namespace Melvavel.Tests
         readonly Process process;
         public readonly string Data;
 
-        public HostSession(LabServer server, string data = null)
+        public HostSession(LabServer server, string data = null, string api = null)
         {
             Data = data ?? Directory.CreateTempSubdirectory("melvavel-data").FullName;
             // The host runs from its own build folder, beside this one's.
@@ -60,7 +60,7 @@ namespace Melvavel.Tests
                 UseShellExecute = false,
                 StandardOutputEncoding = Encoding.UTF8,
             };
-            start.Environment["MELVAVEL_API"] = server.Url;
+            start.Environment["MELVAVEL_API"] = api ?? server.Url;
             start.Environment["MELVAVEL_DATA"] = Data;
             process = Process.Start(start);
             Screen = ReadScreen();

@@ -47,7 +47,7 @@ namespace Melvavel.Tests
             Assert.Contains("400\nStart Wavelength\n700\nEnd Wavelength", screen);
             screen = Open("MethodsList", 5);
             Assert.Contains("Multi-wavelength", screen);
-            Assert.Contains("Linear combination\nEquation Type\n645, 663, 750 \nWaveLengths", screen);
+            Assert.Contains("Linear combination\nEquation Type\n645, 663, 750\nWaveLengths", screen);
         }
 
         [Fact]
@@ -58,6 +58,20 @@ namespace Melvavel.Tests
             var screen = host.Do("tap ic_menu", "tap Methods", "select MethodsList 6");
             Assert.Contains("Quick A260\nPhotometrics\n04/15/2024 16:10:00\n260\nWaveLength", screen);
             Assert.DoesNotContain("Accessory", Open("MethodsList", 1));
+            // m-108 has no wavelengths: the values after them still show.
+            Assert.Contains("0.020\nStart On Value\n15\nLag Time", Open("MethodsList", 7));
+        }
+
+        [Fact]
+        public void ListsShowAFailedFetchAndStopLoading()
+        {
+            host.SignIn();
+            server.Dispose();
+            foreach (var list in new[] { "Methods", "Results" })
+            {
+                Assert.Contains("[dialog] Server error: Connection refused", host.Do("tap ic_menu", "tap " + list));
+                Assert.DoesNotContain("busy", host.Do("answer ok"));
+            }
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Xunit;
 
 namespace Melvavel.Tests
@@ -42,6 +44,22 @@ namespace Melvavel.Tests
                     Assert.DoesNotContain("(disabled)", screen);
                 }
             }
+        }
+
+        [Fact]
+        public void ATokenErrorPageThatIsNoJsonLeavesTheLoginPageUsable()
+        {
+            var gateway = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            gateway.MapPost("/token", () => Results.Content("<html><body>502 Bad Gateway</body></html>", "text/html", statusCode: 502));
+            gateway.StartAsync().GetAwaiter().GetResult();
+            using (var server = new LabServer())
+            using (var host = new HostSession(server, api: gateway.Urls.First()))
+            {
+                var screen = host.SignIn();
+                Assert.Contains("== LoginPage ==", screen);
+                Assert.DoesNotContain("(disabled)", screen);
+            }
+            gateway.StopAsync().GetAwaiter().GetResult();
         }
 
         [Fact]

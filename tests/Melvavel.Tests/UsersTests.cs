@@ -112,7 +112,7 @@ namespace Melvavel.Tests
                 host.Do("answer ok", "tap CountryCodeLabel", "answer Germany");
                 Assert.Equal(before, server.Store.Users.Count);
                 // The server refuses a taken e-mail; the form stays open as typed.
-                Assert.Contains("[dialog] Server error: Invalid bad request", host.Do("tap Save"));
+                Assert.Contains("[dialog] Server error: The e-mail " + Ben + " is already in use.", host.Do("tap Save"));
                 Assert.Contains("[entry phoneEntry: 123]", host.Do("answer ok"));
                 Assert.Contains("== UsersView ==", host.Do("type emailEntry finn@northwind-labs.example", "tap Save"));
                 Assert.Equal("+49", (string)User(server, "finn@northwind-labs.example")["CountryCode"]);
@@ -144,6 +144,9 @@ namespace Melvavel.Tests
                     Assert.Contains("[entry passwordEntry: ********]", screen);
                     Assert.Contains("[entry phoneEntry: (603) 555-0102]", screen);
                     Assert.Contains("[ ] Is Admin", screen);
+                    // A refused save keeps the password untouched for the next one.
+                    host.Do("type emailEntry " + HostSession.Admin, "tap Save", "answer ok", "type emailEntry " + Ben);
+                    Assert.Contains("[entry passwordEntry: ********]", host.Screen);
                     host.Do("type lastName Okafor-Reyes");
                     Assert.Contains("row 0: Ben Okafor-Reyes", host.Do("tap Save"));
                     Assert.Equal("Okafor-Reyes", (string)User(server, Ben)["LastName"]);
