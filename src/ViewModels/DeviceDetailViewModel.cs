@@ -261,32 +261,40 @@ namespace Melvavel.ViewModels
             List<MelvavelDevice> tempList = Devices.FindAll(x => x.DeviceModelId == SelectedDevice.DeviceModelId);
             GroupIds = tempList.GroupBy(x => x.GroupId).Where(o => !String.IsNullOrEmpty(o.Key)).Select(o => o.Key).ToList();
 
-            // ThereIsMethod and NoMethods are always set as opposites, so a view can bind either
-            // one.
-            Methods = await _methodSvc.GetMethodsForSpeceficDevice(SelectedDevice.SerialNumber);
-            if (Methods.Any())
+            try
             {
-                ThereIsMethod = true;
-                NoMethods = false;
-            }
-            else
-            {
-                ThereIsMethod = false;
-                NoMethods = true;
-            }
+                // ThereIsMethod and NoMethods are always set as opposites, so a view can bind either
+                // one.
+                Methods = await _methodSvc.GetMethodsForSpeceficDevice(SelectedDevice.SerialNumber);
+                if (Methods.Any())
+                {
+                    ThereIsMethod = true;
+                    NoMethods = false;
+                }
+                else
+                {
+                    ThereIsMethod = false;
+                    NoMethods = true;
+                }
 
-            // This is loaded after the methods, so the results flags stay at their defaults until
-            // both awaits finish.
-            ResultsList = await _resultSvc.GetResultsForSpecficDevice(SelectedDevice.SerialNumber);
-            if (ResultsList.Any())
-            {
-                ThereIsResults = true;
-                NoResults = false;
+                // This is loaded after the methods, so the results flags stay at their defaults until
+                // both awaits finish.
+                ResultsList = await _resultSvc.GetResultsForSpecficDevice(SelectedDevice.SerialNumber);
+                if (ResultsList.Any())
+                {
+                    ThereIsResults = true;
+                    NoResults = false;
+                }
+                else
+                {
+                    ThereIsResults = false;
+                    NoResults = true;
+                }
             }
-            else
+            catch (Exception e)
             {
-                ThereIsResults = false;
-                NoResults = true;
+                // A failed fetch is shown here, since no caller can catch it.
+                await _usrDialog.AlertAsync(e.Message, StringResources.ApiErrorTitle);
             }
         }
 

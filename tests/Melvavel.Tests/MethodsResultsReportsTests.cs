@@ -67,6 +67,8 @@ namespace Melvavel.Tests
         {
             host.SignIn();
             server.Dispose();
+            Assert.Contains("[dialog] Server error: Connection refused", host.Do("select DevicesList 0"));
+            host.Do("answer ok", "back");
             foreach (var list in new[] { "Methods", "Results" })
             {
                 Assert.Contains("[dialog] Server error: Connection refused", host.Do("tap ic_menu", "tap " + list));
