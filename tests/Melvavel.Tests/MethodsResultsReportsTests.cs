@@ -51,7 +51,7 @@ namespace Melvavel.Tests
         }
 
         [Fact]
-        public void MethodWithoutAnyAccessoryStillShowsItsValues()
+        public void MethodWithoutAnAccessoryOrWavelengthsStillShowsItsValues()
         {
             host.SignIn();
             // m-102's accessory lacks a cell changer, m-107 has none at all: neither shows the block.
