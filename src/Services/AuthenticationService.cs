@@ -9,7 +9,6 @@ using Melvavel.Interfaces;
 using Melvavel.Messages;
 using Melvavel.Models;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Messaging;

@@ -13,7 +13,6 @@ using Melvavel.Views;
 using Prism.Services;
 using Acr.UserDialogs;
 using Prism.Events;
-using Newtonsoft.Json;
 
 namespace Melvavel.ViewModels
 {
