@@ -16,14 +16,14 @@ namespace Melvavel.Helper
         /// </param>
         public static bool IsEmailVaild(this string emailList, bool single)
         {
-            bool v = true;
+            bool isValid = true;
             string[] list = emailList.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
 
             // No entry at all fails, and several entries fail when single is set, but each entry
             // is still checked.
             if (list.Count() == 0 || single && list.Count() > 1)
             {
-                v = false;
+                isValid = false;
             }
 
             foreach (string email in list)
@@ -44,9 +44,9 @@ namespace Melvavel.Helper
                         }
                     }
                 }
-                v = false;
+                isValid = false;
             }
-            return v;
+            return isValid;
         }
     }
 }

@@ -60,13 +60,13 @@ namespace Melvavel.Services
                     client.BaseAddress = new Uri(ApiConstant.BaseTokenUri);
                     var service = RestService.For<IDataAPI>(client);
                     // Sent as the password grant form: grant_type, username and password.
-                    Dictionary<string, object> dictionary = new Dictionary<string, object>()
+                    Dictionary<string, object> tokenForm = new Dictionary<string, object>()
                     {
                         { "grant_type", "password" },
                         { "username", username },
                         { "password", password }
                     };
-                    Token = await service.GetToken(dictionary);
+                    Token = await service.GetToken(tokenForm);
                     // Raw keeps the unprefixed token. AccessToken gets the prefix once here
                     // because every service passes it unchanged to IDataAPI.
                     Token.Raw = Token.AccessToken;

@@ -91,10 +91,10 @@ namespace Melvavel.ViewModels
             _dialogService.ActionSheet(config);
         }
 
-        private Action CountryCodeSelected(string countryName)
+        private Action CountryCodeSelected(string dialCode)
         {
             return () =>
-                DialCode = countryName;
+                DialCode = dialCode;
         }
 
         public override async void OnNavigatingTo(NavigationParameters parameters)
@@ -181,8 +181,7 @@ namespace Melvavel.ViewModels
             }
             else
             {
-                var s = await _userService.GetUser(id);
-                SelectedUser = s;
+                SelectedUser = await _userService.GetUser(id);
 
                 SelectedUser.Password = StringResources.CensoredPassword;
                 SelectedUser.ConfirmPassword = StringResources.CensoredPassword;
@@ -223,9 +222,8 @@ namespace Melvavel.ViewModels
                 SetFields();
                 if (SelectedUser.Id == 0)
                 {
-                    var list = new List<UserPreference>();
                     // New users are sent with an empty preference list.
-                    SelectedUser.UserPreferences = list;
+                    SelectedUser.UserPreferences = new List<UserPreference>();
 
                     await _userService.AddNewUser(SelectedUser);
                 }
@@ -236,7 +234,6 @@ namespace Melvavel.ViewModels
                     // Refresh the cached logged user so its data matches what was just saved.
                     if (LoggedUser.Id == SelectedUser.Id)
                     {
-                        var username = LoggedUser.Username;
                         LoggedUser = await _userService.GetCurrentUser();
                     }
                 }
@@ -478,8 +475,7 @@ namespace Melvavel.ViewModels
                         // text.
                         var selectedMask = CountriesList.FirstOrDefault(x => x.dial_code == DialCode).mask;
                         long val = Convert.ToInt64(SelectedUser.PhoneNumber);
-                        string formatted = val.ToString(selectedMask);
-                        return formatted;
+                        return val.ToString(selectedMask);
                     }
                     return SelectedUser.PhoneNumber;
                 }

@@ -178,11 +178,11 @@ namespace Melvavel.ViewModels
         }
 
         public DeviceDetailViewModel(INavigationService navigationService, IMethodService methodService, IResultService resultSvc
-            , IMelvavelService spectosService , IUserDialogs dilg   ) : base(navigationService)
+            , IMelvavelService melvavelService , IUserDialogs dilg   ) : base(navigationService)
         {
             _methodSvc = methodService;
             _resultSvc = resultSvc;
-            _melvavelSvc = spectosService;
+            _melvavelSvc = melvavelService;
             _usrDialog = dilg;
 
             GoBackCommand = new DelegateCommand(GoBack);
@@ -305,28 +305,28 @@ namespace Melvavel.ViewModels
         /// </summary>
         private async void DoUpdateGroupID(object obj)
         {
-            // Except and Contains below ignore case, so tempID matches a group id in any casing.
-            var tempID = obj.ToString().ToLower();
+            // Except and Contains below ignore case, so groupId matches a group id in any casing.
+            var groupId = obj.ToString().ToLower();
 
 
 
             // These are all non-empty group ids across the persisted device list, one per group,
             // in first-seen order. For example, devices in groups "a", "b", "a" and "" give ["a",
             // "b"].
-            List<string> tempListOfIds = PersistedDevices.GroupBy(x => x.GroupId).
+            List<string> allGroupIds = PersistedDevices.GroupBy(x => x.GroupId).
                 Where(o => !String.IsNullOrEmpty(o.Key)).Select(o => o.Key).ToList();
              
             // This is the set of groups that have devices but none of the selected device's model,
             // taken before the Remove below, so every such group is refused.
-            var diffList = tempListOfIds.Except(GroupIds, StringComparer.OrdinalIgnoreCase).ToList();
+            var diffList = allGroupIds.Except(GroupIds, StringComparer.OrdinalIgnoreCase).ToList();
 
            
 
 
             // With no group id at all there is nothing to remove.
-            tempListOfIds.Remove(tempListOfIds.FirstOrDefault());
+            allGroupIds.Remove(allGroupIds.FirstOrDefault());
 
-            if ( diffList.Contains(tempID, StringComparer.OrdinalIgnoreCase))
+            if ( diffList.Contains(groupId, StringComparer.OrdinalIgnoreCase))
             {
                 _usrDialog.Alert( new AlertConfig()
                 {
@@ -340,9 +340,9 @@ namespace Melvavel.ViewModels
           
             // This changes the SelectedDevice instance in place, so the new group id is visible
             // through SelectedDevice before and after the service call.
-            var temp = SelectedDevice;
-            temp.GroupId = obj.ToString();
-            await _melvavelSvc.UpdateMelvavelDevice(temp);
+            var deviceToSave = SelectedDevice;
+            deviceToSave.GroupId = obj.ToString();
+            await _melvavelSvc.UpdateMelvavelDevice(deviceToSave);
 
             // This recomputes GroupIds on the UI thread, where its property change must be raised.
             await GetMelvavelGroupIds();
@@ -355,11 +355,9 @@ namespace Melvavel.ViewModels
         /// </summary>
         private async void DoUpdateDeviceID(object obj)
         {
-            var tempID = obj.ToString();
-
-            var temp = SelectedDevice;
-            temp.Name = obj.ToString();
-            await _melvavelSvc.UpdateMelvavelDevice(temp);
+            var deviceToSave = SelectedDevice;
+            deviceToSave.Name = obj.ToString();
+            await _melvavelSvc.UpdateMelvavelDevice(deviceToSave);
 
             await GetMelvavelGroupIds();
 
@@ -373,8 +371,8 @@ namespace Melvavel.ViewModels
         {
             await _melvavelSvc.GetMelvavelDevices();
 
-            List<string> temp = Devices.FindAll(x => x.DeviceModelId == SelectedDevice.DeviceModelId).GroupBy(x => x.GroupId).Where(o => !String.IsNullOrEmpty(o.Key)).Select(o => o.Key).ToList();
-            GroupIds = new List<string>(temp);
+            List<string> modelGroupIds = Devices.FindAll(x => x.DeviceModelId == SelectedDevice.DeviceModelId).GroupBy(x => x.GroupId).Where(o => !String.IsNullOrEmpty(o.Key)).Select(o => o.Key).ToList();
+            GroupIds = new List<string>(modelGroupIds);
         }
 
 

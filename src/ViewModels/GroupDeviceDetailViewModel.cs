@@ -22,11 +22,11 @@ namespace Melvavel.ViewModels
         IMethodService _methodSvc;
         IResultService _resultSvc;
         IMelvavelService _melvavelSvc;
-        public GroupDeviceDetailViewModel(INavigationService navigationService, IMethodService methodService, IResultService resultSvc, IMelvavelService spectosService) : base(navigationService)
+        public GroupDeviceDetailViewModel(INavigationService navigationService, IMethodService methodService, IResultService resultSvc, IMelvavelService melvavelService) : base(navigationService)
         {
             _methodSvc = methodService;
             _resultSvc = resultSvc;
-            _melvavelSvc = spectosService;
+            _melvavelSvc = melvavelService;
 
             GoBackCommand = new DelegateCommand(GoBack);
             MethodClickedCommand = new DelegateCommand<Method>(GoToMethod);
@@ -119,13 +119,12 @@ namespace Melvavel.ViewModels
                 ThereIsNoDevices = true;
             }
 
-            // Despite the variable name, this keeps devices that do have a DeviceModelId. The
-            // first such device is preferred, then the first device of any kind, and
-            // SelectedDevice is null for an empty group.
-            var noModelIdDevices = MelvavelGroup.Where(o => o.DeviceModelId != null);
-            if (noModelIdDevices.Count() > 0)
+            // The first device with a DeviceModelId is preferred, then the first device of any
+            // kind, and SelectedDevice is null for an empty group.
+            var devicesWithModelId = MelvavelGroup.Where(o => o.DeviceModelId != null);
+            if (devicesWithModelId.Count() > 0)
             {
-                SelectedDevice = noModelIdDevices.FirstOrDefault();
+                SelectedDevice = devicesWithModelId.FirstOrDefault();
             }
             else
             {
@@ -201,7 +200,6 @@ namespace Melvavel.ViewModels
         /// </summary>
         async void DoUpdateGroupID(object obj)
         {
-            obj.ToString();
             var deviceToSave = SelectedDevice;
             deviceToSave.GroupId = obj.ToString();
             await _melvavelSvc.UpdateMelvavelDevice(deviceToSave);

@@ -21,10 +21,10 @@ namespace Melvavel.ViewModels
         bool _thereIsNoDevices;
        
         public GroupHomeViewModel(INavigationService navigationService,
-            IMelvavelService spectosService)
+            IMelvavelService melvavelService)
             : base(navigationService)
         {
-            _melvavelSvc = spectosService;
+            _melvavelSvc = melvavelService;
 
             DoRefreshCommand = new DelegateCommand(DoRefresh);
             DeviceGroupClickedCommand = new DelegateCommand<string>(DoDeviceGroupSelected);

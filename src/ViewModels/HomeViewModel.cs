@@ -20,10 +20,10 @@ namespace Melvavel.ViewModels
         int _selectedGroupId;
 
         public HomeViewModel(INavigationService navigationService,
-            IMelvavelService spectosService)
+            IMelvavelService melvavelService)
             : base(navigationService)
         {
-            _melvavelSvc = spectosService;
+            _melvavelSvc = melvavelService;
             DeviceClickedCommand = new DelegateCommand<MelvavelDevice>(DoDeviceSelected);
             DoRefreshCommand = new DelegateCommand(DoRefresh);
             DoFilterDeviceListCommand = new DelegateCommand<object>(DoFilterDeviceList);

@@ -328,8 +328,7 @@ namespace Melvavel.ViewModels
             int place = Source.LastIndexOf(Find);
             if (place == -1)
                 return Source;
-            string result = Source.Remove(place, Find.Length).Insert(place, Replace);
-            return result;
+            return Source.Remove(place, Find.Length).Insert(place, Replace);
         }
 
         /// <summary>

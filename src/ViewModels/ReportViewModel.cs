@@ -77,7 +77,7 @@ namespace Melvavel.ViewModels
         {
             // Works on a local copy so the format sent can be remapped below without changing the
             // format shown on screen.
-            var SelectedReportFormatValue = SelectedReportFormat;
+            var reportFormat = SelectedReportFormat;
             if (String.IsNullOrWhiteSpace(EmailList))
             {
                 await _dialogService.AlertAsync(StringResources.EmailMessage, StringResources.EmailTitle, "OK");
@@ -94,13 +94,13 @@ namespace Melvavel.ViewModels
 
             // Checked before the empty-password rule, so mismatched entries report a mismatch even
             // when one is blank.
-            if (ReportPassword != ReportConfirmPassword && SelectedReportFormatValue == ReportFormat.SecuredPDF)
+            if (ReportPassword != ReportConfirmPassword && reportFormat == ReportFormat.SecuredPDF)
             {
                 await _dialogService.AlertAsync(StringResources.MatchingPassword, StringResources.GeneralErrorTitle, "OK");
                 return;
             }
 
-            if (SelectedReportFormatValue == ReportFormat.SecuredPDF && String.IsNullOrWhiteSpace(ReportPassword))
+            if (reportFormat == ReportFormat.SecuredPDF && String.IsNullOrWhiteSpace(ReportPassword))
             {
                 await _dialogService.AlertAsync(StringResources.PasswordEmpty, StringResources.GeneralErrorTitle, "OK");
                 return;
@@ -112,27 +112,27 @@ namespace Melvavel.ViewModels
             {
                 // A secured report goes out as the standard PDF type with the password attached;
                 // any other format has its password cleared so a leftover entry is never sent.
-                if (SelectedReportFormatValue == ReportFormat.SecuredPDF)
+                if (reportFormat == ReportFormat.SecuredPDF)
                 {
-                    SelectedReportFormatValue = ReportFormat.MelvavelPdfReport;
+                    reportFormat = ReportFormat.MelvavelPdfReport;
                 }
                 else
                 {
                     ReportPassword = "";
                 }
                 //Create report parameters
-                var rpr = new ReportParameters()
+                var reportParameters = new ReportParameters()
                 {
                     SerialNumber = new List<string> { SelectedResult.Id },
                     Recipients = EmailList,
                     RequestCreated = DateTime.Now.ToLocalTime(),
                     Requestor = currentUser.Username,
-                    ReportType = SelectedReportFormatValue,
+                    ReportType = reportFormat,
                     Password = ReportPassword
                 };
 
                 // A false result ends here silently, leaving the page open without an alert.
-                var result = await _resultSvc.GenerateReport(rpr);
+                var result = await _resultSvc.GenerateReport(reportParameters);
                 if (!result)
                     return;
 
@@ -141,11 +141,9 @@ namespace Melvavel.ViewModels
                 await _dialogService.AlertAsync(StringResources.ReportSuccessMessage, StringResources.ReportSuccessTitle, "OK");
                 await _navigationService.GoBackAsync();
             }
-            catch (ApiException e)
+            catch (ApiException)
             {
-                var errorMessage = e.Message;
-                var message = StringResources.ApiErrorMessage;
-                await _dialogService.AlertAsync(message, StringResources.ApiErrorTitle, "OK");
+                await _dialogService.AlertAsync(StringResources.ApiErrorMessage, StringResources.ApiErrorTitle, "OK");
             }
             catch (Exception)
             {

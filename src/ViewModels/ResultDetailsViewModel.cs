@@ -277,8 +277,7 @@ namespace Melvavel.ViewModels
             if (place == -1)
                 return Source;
 
-            string result = Source.Remove(place, Find.Length).Insert(place, Replace);
-            return result;
+            return Source.Remove(place, Find.Length).Insert(place, Replace);
         }
 
         /// <summary>
