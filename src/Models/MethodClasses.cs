@@ -1,7 +1,3 @@
-using Melvavel.Enums;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
-
 namespace Melvavel.Models
 {
     /// <summary>

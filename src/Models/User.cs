@@ -204,7 +204,7 @@ namespace Melvavel.Models
         private string _countryCode;
         private string _phoneNumber;
         private Account _account;
-        private System.Collections.Generic.List<Location> _userLocations;
-        private System.Collections.Generic.List<UserPreference> _userPreferences;
+        private List<Location> _userLocations;
+        private List<UserPreference> _userPreferences;
     }
 }

@@ -1,4 +1,5 @@
 using Melvavel.Enums;
+using Melvavel.Helper;
 
 namespace Melvavel.Models
 {
@@ -20,7 +21,7 @@ namespace Melvavel.Models
             if (string.IsNullOrWhiteSpace(this.UnitName))
                 return UnitOfMeasure.Celsius;
 
-            if (this.UnitName == "Celsius")
+            if (this.UnitName == UoM.Celsius)
                 return UnitOfMeasure.Celsius;
 
             return UnitOfMeasure.Fahrenheit;
@@ -33,13 +34,13 @@ namespace Melvavel.Models
             if (string.IsNullOrWhiteSpace(this.UnitName))
                 return PressureUnitOfMeasure.Millibars;
 
-            if (this.UnitName == "Inches Mercury")
+            if (this.UnitName == UoM.InchesMercury)
                 return PressureUnitOfMeasure.InchesMercury;
 
-            if (this.UnitName == "Millibars")
+            if (this.UnitName == UoM.Millibars)
                 return PressureUnitOfMeasure.Millibars;
 
-            if (this.UnitName == "Millimeters Mercury")
+            if (this.UnitName == UoM.MillimetersMercury)
                 return PressureUnitOfMeasure.MillimetersMercury;
 
             return PressureUnitOfMeasure.Millibars;
@@ -59,14 +60,14 @@ namespace Melvavel.Models
                     // "F".
                     this.UomId = 6;
                     this.UnitLabel = "C";
-                    this.UnitName = "Celsius";
+                    this.UnitName = UoM.Celsius;
                 }
 
                 if ((UnitOfMeasure)uom == UnitOfMeasure.Fahrenheit)
                 {
                     this.UomId = 7;
                     this.UnitLabel = "F";
-                    this.UnitName = "Fahrenheit";
+                    this.UnitName = UoM.Fahrenheit;
                 }
             }
             else if (uom is PressureUnitOfMeasure)
@@ -75,20 +76,20 @@ namespace Melvavel.Models
                 {
                     this.UomId = 11;
                     this.UnitLabel = "mb";
-                    this.UnitName = "Millibars";
+                    this.UnitName = UoM.Millibars;
                 }
 
                 if ((PressureUnitOfMeasure)uom == PressureUnitOfMeasure.InchesMercury)
                 {
                     this.UomId = 12;
                     this.UnitLabel = " inHg";
-                    this.UnitName = "Inches Mercury";
+                    this.UnitName = UoM.InchesMercury;
                 }
                 if ((PressureUnitOfMeasure)uom == PressureUnitOfMeasure.MillimetersMercury)
                 {
                     this.UomId = 13;
                     this.UnitLabel = "mmHg";
-                    this.UnitName = "Millimeters Mercury";
+                    this.UnitName = UoM.MillimetersMercury;
                 }
             }
         }

@@ -130,13 +130,13 @@ namespace Melvavel.ViewModels
         private void DeleteMethod()
         {
             // The confirm dialog does not block. doDelete is invoked later with the user's choice.
-            ConfirmConfig c = new ConfirmConfig();
-            c.Title = "Warning";
-            c.Message = "You are going to delete this method, Continue?";
-            c.OkText = "Yes";
-            c.CancelText = "Cancel";
-            c.OnAction = doDelete;
-            _dialogService.Confirm(c);
+            ConfirmConfig confirmConfig = new ConfirmConfig();
+            confirmConfig.Title = "Warning";
+            confirmConfig.Message = "You are going to delete this method, Continue?";
+            confirmConfig.OkText = "Yes";
+            confirmConfig.CancelText = "Cancel";
+            confirmConfig.OnAction = doDelete;
+            _dialogService.Confirm(confirmConfig);
         }
 
         /// <summary>
