@@ -21,7 +21,7 @@ namespace Melvavel.Views
             });
 
 
-            Content.BackgroundColor = Device.RuntimePlatform == "iOS" ? Color.FromHex("#f7f8f9") : Color.White;
+            Content.BackgroundColor = Device.RuntimePlatform == Device.iOS ? Color.FromHex("#f7f8f9") : Color.White;
 
         }
     }

@@ -15,8 +15,8 @@ namespace Melvavel.Views {
             NavigationPage.SetHasNavigationBar(this, false);
             Padding=new Thickness(0, 35, 0, 0);
 
-            busyindicator.ViewBoxWidth = Device.RuntimePlatform == "iOS" ? 150 : 75;
-            busyindicator.ViewBoxHeight = Device.RuntimePlatform == "iOS" ? 150 : 75;
+            busyindicator.ViewBoxWidth = Device.RuntimePlatform == Device.iOS ? 150 : 75;
+            busyindicator.ViewBoxHeight = Device.RuntimePlatform == Device.iOS ? 150 : 75;
             busyindicator.BackgroundColor = Color.Transparent;
 
             _back.GestureRecognizers.Add(new TapGestureRecognizer {
@@ -27,12 +27,12 @@ namespace Melvavel.Views {
             });
             CountryCodeLabel.GestureRecognizers.Add(new TapGestureRecognizer {
                 Command = new Command(() => {
-                    DailCodeLabel.Focus();
+                    DialCodePicker.Focus();
                 }),
                 NumberOfTapsRequired = 1
             });
 
-            DailCodeLabel.SelectedIndexChanged += (sender, e) => {
+            DialCodePicker.SelectedIndexChanged += (sender, e) => {
                 var c = ((Picker)sender).SelectedItem as Country;
                 ViewModel.DialCode = c.dial_code;
             };

@@ -1,24 +1,26 @@
-namespace Melvavel.Views {
-    
-    
-    public partial class DeviceResultsView : global::Xamarin.Forms.ContentView {
-        
-        private global::Melvavel.ViewModels.DeviceDetailViewModel ViewModel {
-            get {
-                return this.BindingContext as global::Melvavel.ViewModels.DeviceDetailViewModel;
-            }
+using Melvavel.Models;
+using Melvavel.ViewModels;
+using Xamarin.Forms;
+
+namespace Melvavel.Views
+{
+    public partial class DeviceResultsView : ContentView
+    {
+        private DeviceDetailViewModel ViewModel => BindingContext as DeviceDetailViewModel;
+
+        public DeviceResultsView()
+        {
+            InitializeComponent();
         }
-        
-        public DeviceResultsView() {
-            this.InitializeComponent();
-        }
-        
-        private void Handle_ItemSelected(object sender, global::Xamarin.Forms.SelectedItemChangedEventArgs e) {
+
+        private void Handle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
             // The selection event also fires with a null item when the selection is cleared, so
             // only real selections run the command.
-            if ((e.SelectedItem != null)) {
+            if (e.SelectedItem != null)
+            {
                 // The cast requires every list item to be a Result.
-                this.ViewModel.ResultClickedCommand.Execute(((global::Melvavel.Models.Result)(e.SelectedItem)));
+                ViewModel.ResultClickedCommand.Execute((Result)e.SelectedItem);
             }
         }
     }

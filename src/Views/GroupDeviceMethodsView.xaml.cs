@@ -1,25 +1,27 @@
-namespace Melvavel.Views {
-    
-    
-    public partial class GroupDeviceMethodsView : global::Xamarin.Forms.ContentView {
-        
-        private global::Melvavel.ViewModels.GroupDeviceDetailViewModel ViewModel {
-            get {
-                return this.BindingContext as global::Melvavel.ViewModels.GroupDeviceDetailViewModel;
-            }
+using Melvavel.Models;
+using Melvavel.ViewModels;
+using Xamarin.Forms;
+
+namespace Melvavel.Views
+{
+    public partial class GroupDeviceMethodsView : ContentView
+    {
+        private GroupDeviceDetailViewModel ViewModel => BindingContext as GroupDeviceDetailViewModel;
+
+        public GroupDeviceMethodsView()
+        {
+            InitializeComponent();
         }
-        
-        public GroupDeviceMethodsView() {
-            this.InitializeComponent();
-        }
-        
-        private void Handle_ItemSelected(object sender, global::Xamarin.Forms.SelectedItemChangedEventArgs e) {
+
+        private void Handle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
             // The selection is cleared after each tap, so the same row opens again on return. That
             // raises the event with a null item, and only real selections run the command.
-            if ((e.SelectedItem != null)) {
+            if (e.SelectedItem != null)
+            {
                 // The cast requires every list item to be a Method.
-                this.ViewModel.MethodClickedCommand.Execute(((global::Melvavel.Models.Method)(e.SelectedItem)));
-                ((global::Xamarin.Forms.ListView)(sender)).SelectedItem = null;
+                ViewModel.MethodClickedCommand.Execute((Method)e.SelectedItem);
+                ((ListView)sender).SelectedItem = null;
             }
         }
     }

@@ -15,11 +15,11 @@ namespace Melvavel.Views
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
 
-            busyindicator.ViewBoxWidth = Device.RuntimePlatform == "iOS" ? 150 : 75;
-            busyindicator.ViewBoxHeight = Device.RuntimePlatform == "iOS" ? 150 : 75;
+            busyindicator.ViewBoxWidth = Device.RuntimePlatform == Device.iOS ? 150 : 75;
+            busyindicator.ViewBoxHeight = Device.RuntimePlatform == Device.iOS ? 150 : 75;
             busyindicator.BackgroundColor = Color.Transparent;
             menu.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(() => { MasterDetial.Menu.IsPresented = true; }), NumberOfTapsRequired = 1 });
-            Content.BackgroundColor = Device.RuntimePlatform == "iOS" ? Color.FromHex("#f7f8f9") : Color.White;
+            Content.BackgroundColor = Device.RuntimePlatform == Device.iOS ? Color.FromHex("#f7f8f9") : Color.White;
         }
 
         protected override void OnAppearing()

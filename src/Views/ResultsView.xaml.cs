@@ -13,8 +13,8 @@ namespace Melvavel.Views
         {
             InitializeComponent();
 
-            busyindicator.ViewBoxWidth = Device.RuntimePlatform == "iOS" ? 150 : 75;
-            busyindicator.ViewBoxHeight = Device.RuntimePlatform == "iOS" ? 150 : 75;
+            busyindicator.ViewBoxWidth = Device.RuntimePlatform == Device.iOS ? 150 : 75;
+            busyindicator.ViewBoxHeight = Device.RuntimePlatform == Device.iOS ? 150 : 75;
             busyindicator.BackgroundColor = Color.Transparent;
             this.Padding = new Thickness(0, 35, 0, 0);
 

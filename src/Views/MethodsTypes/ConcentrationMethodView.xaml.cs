@@ -14,9 +14,9 @@ namespace Melvavel.Views.MethodsTypes
         {
             InitializeComponent();
             // Any platform other than iOS, including Android, gets the larger 90 by 80 button;
-            // only the exact string "iOS" selects 60 by 60.
-            FAB.HeightRequest = Device.RuntimePlatform == "iOS" ? 60 : 90;
-            FAB.WidthRequest = Device.RuntimePlatform == "iOS" ? 60 : 80;
+            // only iOS gets 60 by 60.
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         void Handle_Clicked(object sender, System.EventArgs e)

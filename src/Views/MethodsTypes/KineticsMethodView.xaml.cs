@@ -18,8 +18,8 @@ namespace Melvavel.Views.MethodsTypes
             InitializeComponent();
             // FAB exists only after InitializeComponent; every platform other than iOS gets the
             // larger size.
-            FAB.HeightRequest = (Device.RuntimePlatform == "iOS" ? 60 : 90);
-            FAB.WidthRequest = (Device.RuntimePlatform == "iOS" ? 60 : 80);
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         void Handle_Clicked(object sender, EventArgs e)

@@ -15,8 +15,8 @@ namespace Melvavel.Views.MethodsTypes
             InitializeComponent();
 
             // iOS gets a 60 by 60 button; every other platform gets 90 high by 80 wide.
-            FAB.HeightRequest = Device.RuntimePlatform == "iOS" ? 60 : 90;
-            FAB.WidthRequest = Device.RuntimePlatform == "iOS" ? 60 : 80;
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         void Handle_Clicked(object sender, System.EventArgs e)

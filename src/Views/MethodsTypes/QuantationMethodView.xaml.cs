@@ -24,10 +24,10 @@ namespace Melvavel.Views.MethodsTypes
         {
             InitializeComponent();
 
-            // Only "iOS" gets the smaller 60x60 size; every other platform gets 80 wide by 90
+            // Only iOS gets the smaller 60x60 size; every other platform gets 80 wide by 90
             // high.
-            FAB.HeightRequest = Device.RuntimePlatform == "iOS" ? 60 : 90;
-            FAB.WidthRequest = Device.RuntimePlatform == "iOS" ? 60 : 80;
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         private void Handle_Clicked(object sender, EventArgs e)

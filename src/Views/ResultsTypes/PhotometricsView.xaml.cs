@@ -10,8 +10,8 @@ namespace Melvavel.Views.ResultsTypes
         {
             InitializeComponent();
 
-            FAB.HeightRequest = Device.RuntimePlatform == "iOS" ? 60 : 90;
-            FAB.WidthRequest = Device.RuntimePlatform == "iOS" ? 60 : 80;
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         void Handle_Clicked(object sender, System.EventArgs e)

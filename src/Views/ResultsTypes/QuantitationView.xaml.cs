@@ -12,8 +12,8 @@ namespace Melvavel.Views.ResultsTypes
         public QuantitationView()
         {
             InitializeComponent();
-            FAB.HeightRequest = Device.RuntimePlatform == "iOS" ? 60 : 90;
-            FAB.WidthRequest = Device.RuntimePlatform == "iOS" ? 60 : 80;
+            FAB.HeightRequest = Device.RuntimePlatform == Device.iOS ? 60 : 90;
+            FAB.WidthRequest = Device.RuntimePlatform == Device.iOS ? 60 : 80;
         }
 
         private void Handle_Clicked(object sender, EventArgs e)

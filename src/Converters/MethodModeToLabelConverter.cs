@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace Melvavel.Converters
 {
-    public class JavaToCSharpConverter : IValueConverter
+    public class MethodModeToLabelConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
