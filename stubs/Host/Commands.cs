@@ -1,7 +1,6 @@
 // Stand-in of the phone host's input: a person's taps, typing, swipes, the back button and
 // answers to dialogs, one command a line.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Melvavel.Renderers;
 using Prism.DryIoc;
@@ -149,11 +148,6 @@ namespace Host
                 if (!button.IsEnabled)
                     throw new ArgumentException("the button is disabled");
                 button.SendClicked();
-                return;
-            }
-            if (element is CheckBox box)
-            {
-                box.IsChecked = !box.IsChecked;
                 return;
             }
             if (Extras.Tap(element))

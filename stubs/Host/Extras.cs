@@ -5,7 +5,6 @@ using Melvavel.Messages;
 using Melvavel.Renderers;
 using Prism.DryIoc;
 using Prism.Events;
-using SegmentedControl.FormsPlugin.Abstractions;
 using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.SfChart.XForms;
@@ -30,7 +29,7 @@ namespace Host
             switch (e)
             {
                 case SfAutoComplete auto:
-                    return "[autocomplete " + named + (string.IsNullOrEmpty(auto.Text) ? "(" + auto.Watermark + ")" : auto.Text) + "] offers: " + string.Join(" | ", auto.FilteredItems.Cast<object>());
+                    return "[autocomplete " + named + (string.IsNullOrEmpty(auto.Text) ? "(" + auto.Watermark + ")" : auto.Text) + "] offers: " + string.Join(" | ", auto.FilteredItems);
                 case SfChart chart:
                     return "chart " + named + string.Join("; ", chart.Series.OfType<XyDataSeries>().Select(s => s.Label + " " + string.Join(" ", s.Points.Select(p => p.ToString()))));
                 case SfCheckBox box:

@@ -182,7 +182,7 @@ namespace Host
             return null;
         }
 
-        static string Label(Element e)
+        static string NameOrAutomationId(Element e)
         {
             return NameOf(e) ?? (string.IsNullOrEmpty((e as VisualElement)?.AutomationId) ? null : ((VisualElement)e).AutomationId);
         }
@@ -190,7 +190,7 @@ namespace Host
         /// <summary>What the screen shows for a button: its text, else its name, else its type name.</summary>
         static string Shown(Button button)
         {
-            return string.IsNullOrEmpty(button.Text) ? Label(button) ?? button.GetType().Name : button.Text;
+            return string.IsNullOrEmpty(button.Text) ? NameOrAutomationId(button) ?? button.GetType().Name : button.Text;
         }
 
         public static string TextOf(Element e)
@@ -286,7 +286,7 @@ namespace Host
 
         void RenderElement(StringBuilder sb, Element e, int depth)
         {
-            var name = Label(e);
+            var name = NameOrAutomationId(e);
             var named = name == null ? "" : name + ": ";
             switch (e)
             {
@@ -304,9 +304,6 @@ namespace Host
                     return;
                 case Picker picker:
                     Line(sb, depth, "[picker " + named + (picker.SelectedItem == null ? "" : picker.Items.ElementAtOrDefault(picker.SelectedIndex)) + "] choices: " + string.Join(" | ", picker.Items));
-                    return;
-                case CheckBox box:
-                    Line(sb, depth, (box.IsChecked ? "[x] " : "[ ] ") + name);
                     return;
                 case Image image:
                     if (Tappable(image))

@@ -59,7 +59,6 @@ namespace LabCloud
 
         public string OutboxFolder { get; }
         public IReadOnlyList<string> OutboxFiles => Directory.GetFiles(OutboxFolder).OrderBy(f => f, StringComparer.Ordinal).ToList();
-        public IReadOnlyList<JsonObject> Accounts => Snapshot(accounts);
         public IReadOnlyList<JsonObject> Users => Snapshot(users);
         public IReadOnlyList<JsonObject> Devices => Snapshot(devices);
         public IReadOnlyList<JsonObject> Methods => Snapshot(methods);
@@ -72,7 +71,7 @@ namespace LabCloud
 
         // ---- token and authorization ----------------------------------------------------------
 
-        /// <summary>POST /token: the password grant, from a form body (or a JSON object).</summary>
+        /// <summary>POST /token: the password grant, from a form body.</summary>
         public Reply IssueToken(IDictionary<string, string> form)
         {
             form.TryGetValue("grant_type", out var grant);

@@ -4,7 +4,6 @@
 // In process: var app = LabCloud.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--outbox", dir });
 //             await app.StartAsync(); var baseUrl = app.Urls.First(); var store = app.Services.GetRequiredService<LabCloud.LabStore>();
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;

@@ -24,8 +24,6 @@ namespace Prism.Commands
 
         public bool CanExecute() => _canExecute();
 
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-
         void ICommand.Execute(object parameter) => Execute();
 
         bool ICommand.CanExecute(object parameter) => CanExecute();
@@ -49,8 +47,6 @@ namespace Prism.Commands
         public void Execute(T parameter) => _execute(parameter);
 
         public bool CanExecute(T parameter) => _canExecute(parameter);
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 
         // A binding's CommandParameter arrives as object; null stands for default(T).
         void ICommand.Execute(object parameter) => Execute(parameter == null ? default : (T)parameter);

@@ -41,12 +41,6 @@ namespace Prism.Events
                 _subscribers.Add(action);
         }
 
-        public void Unsubscribe(Action<TPayload> action)
-        {
-            lock (_subscribers)
-                _subscribers.Remove(action);
-        }
-
         public void Publish(TPayload payload)
         {
             Action<TPayload>[] subscribers;

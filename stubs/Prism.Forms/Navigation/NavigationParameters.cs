@@ -6,10 +6,5 @@ namespace Prism.Navigation
 {
     public class NavigationParameters : Dictionary<string, object>
     {
-        /// <summary>The value under key as T, or default(T) when the key is missing.</summary>
-        public T GetValue<T>(string key)
-        {
-            return TryGetValue(key, out var value) && value != null ? (T)value : default;
-        }
     }
 }
