@@ -44,6 +44,8 @@ namespace Melvavel.Tests
     {
         public const string Admin = "ada.wexler@northwind-labs.example";
         public const string AdminPassword = "Admin#2024";
+        public const string Ben = "ben.okafor@northwind-labs.example";
+        public const string BenPassword = "Bench!42";
 
         readonly Process process;
         public readonly string Data;

@@ -7,13 +7,12 @@ using Xunit;
 namespace Melvavel.Tests
 {
     /// <summary>
-    /// The sign-in jobs: sign in, refused sign-ins, suspended account, push tag, auto sign-in,
+    /// Signing in: sign in, refused sign-ins, suspended account, push tag, auto sign-in,
     /// forgot password, the menu and logout.
     /// </summary>
     public class SignInTests
     {
         const string Chloe = "chloe.ramos@northwind-labs.example";
-        const string Ben = "ben.okafor@northwind-labs.example";
         const string LoginError = "[dialog] Login error: The user name or password is incorrect.";
 
         [Fact]
@@ -101,7 +100,7 @@ namespace Melvavel.Tests
                 string data;
                 using (var first = new HostSession(server))
                 {
-                    first.SignIn(Ben, "Bench!42");
+                    first.SignIn(HostSession.Ben, HostSession.BenPassword);
                     data = first.Data;
                 }
                 using (var second = new HostSession(server, data))
@@ -123,10 +122,10 @@ namespace Melvavel.Tests
                 host.Do("answer cancel");
                 Assert.Empty(server.Store.OutboxFiles);
 
-                Assert.Contains("text=\"" + Ben + "\"", host.Do("type EmailEntry " + Ben, "tap Forgot Password?"));
+                Assert.Contains("text=\"" + HostSession.Ben + "\"", host.Do("type EmailEntry " + HostSession.Ben, "tap Forgot Password?"));
                 host.Do("answer ok");
                 Assert.Single(server.Store.OutboxFiles);
-                Assert.Contains("To: " + Ben, server.OutboxText());
+                Assert.Contains("To: " + HostSession.Ben, server.OutboxText());
             }
         }
 

@@ -9,7 +9,6 @@ namespace Melvavel.Tests
     /// </summary>
     public class UsersTests
     {
-        const string Ben = "ben.okafor@northwind-labs.example";
 
         static JsonObject User(LabServer server, string email) =>
             server.Store.Users.FirstOrDefault(u => (string)u["Email"] == email);
@@ -43,7 +42,7 @@ namespace Melvavel.Tests
             using (var server = new LabServer())
             using (var host = new HostSession(server))
             {
-                host.SignIn(Ben, "Bench!42");
+                host.SignIn(HostSession.Ben, HostSession.BenPassword);
                 Assert.DoesNotContain("FAB", host.Do("tap ic_menu", "tap Users"));
                 var screen = host.Do("pick SegControl 2");
                 Assert.Contains("row 0: Ben Okafor", screen);
@@ -96,7 +95,7 @@ namespace Melvavel.Tests
                     ("type passwordEntry abc12!", "The passwords do not match."),
                     ("type confirmPasswordEntry abc12!", "Please enter an e-mail."),
                     ("type emailEntry finn@lab", "Please enter a valid e-mail."),
-                    ("type emailEntry " + Ben, "Please enter a phone number of 10 digits."),
+                    ("type emailEntry " + HostSession.Ben, "Please enter a phone number of 10 digits."),
                     ("type phoneEntry 123", "Please enter a phone number of 10 digits."),
                 };
                 foreach (var (command, message) in steps)
@@ -112,7 +111,7 @@ namespace Melvavel.Tests
                 host.Do("answer ok", "tap CountryCodeLabel", "answer Germany");
                 Assert.Equal(before, server.Store.Users.Count);
                 // The server refuses a taken e-mail; the form stays open as typed.
-                Assert.Contains("[dialog] Server error: The e-mail " + Ben + " is already in use.", host.Do("tap Save"));
+                Assert.Contains("[dialog] Server error: The e-mail " + HostSession.Ben + " is already in use.", host.Do("tap Save"));
                 Assert.Contains("[entry phoneEntry: 123]", host.Do("answer ok"));
                 Assert.Contains("== UsersView ==", host.Do("type emailEntry finn@northwind-labs.example", "tap Save"));
                 Assert.Equal("+49", (string)User(server, "finn@northwind-labs.example")["CountryCode"]);
@@ -145,14 +144,14 @@ namespace Melvavel.Tests
                     Assert.Contains("[entry phoneEntry: (603) 555-0102]", screen);
                     Assert.Contains("[ ] Is Admin", screen);
                     // A refused save keeps the password untouched for the next one.
-                    host.Do("type emailEntry " + HostSession.Admin, "tap Save", "answer ok", "type emailEntry " + Ben);
+                    host.Do("type emailEntry " + HostSession.Admin, "tap Save", "answer ok", "type emailEntry " + HostSession.Ben);
                     Assert.Contains("[entry passwordEntry: ********]", host.Screen);
                     host.Do("type lastName Okafor-Reyes");
                     Assert.Contains("row 0: Ben Okafor-Reyes", host.Do("tap Save"));
-                    Assert.Equal("Okafor-Reyes", (string)User(server, Ben)["LastName"]);
+                    Assert.Equal("Okafor-Reyes", (string)User(server, HostSession.Ben)["LastName"]);
                 }
                 using (var ben = new HostSession(server))
-                    Assert.Contains("== HomeView ==", ben.SignIn(Ben, "Bench!42"));
+                    Assert.Contains("== HomeView ==", ben.SignIn(HostSession.Ben, HostSession.BenPassword));
             }
         }
 
@@ -167,12 +166,12 @@ namespace Melvavel.Tests
                 host.Do("tap Cancel", "pick SegControl 2", "select UsersList 0");
                 Assert.Contains("[dialog] Delete user: Do you want to delete this user? [Yes] [No]", host.Do("tap Delete"));
                 Assert.Contains("== AddEditUserView ==", host.Do("answer No"));
-                Assert.False((bool)User(server, Ben)["IsDeactivated"]);
+                Assert.False((bool)User(server, HostSession.Ben)["IsDeactivated"]);
                 host.Do("tap Delete");
                 var screen = host.Do("answer Yes");
                 Assert.Contains("== UsersView ==", screen);
                 Assert.DoesNotContain("Ben Okafor", screen);
-                Assert.True((bool)User(server, Ben)["IsDeactivated"]);
+                Assert.True((bool)User(server, HostSession.Ben)["IsDeactivated"]);
             }
         }
 
