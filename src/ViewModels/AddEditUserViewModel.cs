@@ -257,7 +257,7 @@ namespace Melvavel.ViewModels
 
                 await _dialogService.AlertAsync(errorMessage, StringResources.ApiErrorTitle);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 await _dialogService.AlertAsync(StringResources.TryAgain, StringResources.GeneralErrorTitle);
             }

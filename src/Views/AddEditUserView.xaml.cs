@@ -33,8 +33,8 @@ namespace Melvavel.Views {
             });
 
             DialCodePicker.SelectedIndexChanged += (sender, e) => {
-                var c = ((Picker)sender).SelectedItem as Country;
-                ViewModel.DialCode = c.dial_code;
+                var country = ((Picker)sender).SelectedItem as Country;
+                ViewModel.DialCode = country.dial_code;
             };
 
             EmailSelected.GestureRecognizers.Add(new TapGestureRecognizer {
@@ -76,7 +76,7 @@ namespace Melvavel.Views {
                 phoneEntry.Focus();
             };
             cancel.Clicked += close;
-            saveButton.Clicked += saveCommand;
+            saveButton.Clicked += save;
             delete.Clicked += (sender, e) => {
                 ViewModel.DeleteCommand.Execute();
             };
@@ -85,7 +85,7 @@ namespace Melvavel.Views {
             ViewModel.CancelCommand.Execute();
         }
 
-        private void saveCommand(object sender, EventArgs e) {
+        private void save(object sender, EventArgs e) {
             ViewModel.EditSaveCommand.Execute();
         }
     }

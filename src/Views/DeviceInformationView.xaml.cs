@@ -24,7 +24,7 @@ namespace Melvavel.Views
         
         private void AutoCompleteCompleted(object sender, EventArgs e)
         {
-            SfAutoComplete autocomplete = (sender as SfAutoComplete);
+            SfAutoComplete autocomplete = sender as SfAutoComplete;
             
             ViewModel.UpdateGroupIDCommand.Execute(autocomplete.Text);
         }

@@ -12,7 +12,7 @@ namespace Melvavel.Views
         /// This is null until Prism's ViewModelLocator autowires a MasterDetailViewModel as the
         /// BindingContext. The tap handlers dereference it, so taps before that would throw.
         /// </summary>
-        private MasterDetailViewModel ViewModel => (BindingContext as MasterDetailViewModel);
+        private MasterDetailViewModel ViewModel => BindingContext as MasterDetailViewModel;
 
 
         public MasterDetailView()

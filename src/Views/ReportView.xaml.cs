@@ -33,9 +33,9 @@ namespace Melvavel.Views
             }), NumberOfTapsRequired = 1 });
         }
 
-        private void UpdateReportTypeRadioButtons(int v)
+        private void UpdateReportTypeRadioButtons(int selectedIndex)
         {
-            switch (v)
+            switch (selectedIndex)
             {
                 case 0:
                     PDFSelected.Source = Selected;
